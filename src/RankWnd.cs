@@ -1,0 +1,126 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using System.Collections;
+using BT.Network.Protocols;
+using System.Globalization;
+
+public class RankWnd : GeneralWnd<RankWnd>
+{
+    public static LoginData[] RankCol = new LoginData[0];
+
+    public GameObject CloseBtn;
+    public GridLayoutGroup Grid;
+
+    public RankRow RankRowResources;
+    public Transform RowParents;
+
+    private static long NextGetRankColTime = 0;
+
+    public static bool IsSend = false;
+
+    private System.Action OnScrollValueChange;
+
+    public ScrollRect Scroll;
+
+    public Text GamePoint;
+    public Text Number;
+
+    protected override void Ini()
+    {
+        Number.text = string.Empty;
+
+        IsSend = false;
+
+        Scroll.onValueChanged.AddListener(v =>
+        {
+            if (OnScrollValueChange != null)
+            {
+                OnScrollValueChange();
+            }
+        });
+
+        UIEventListener.Get(CloseBtn).onClick = () =>
+        {
+            RankWnd.DestroyWnd();
+        };
+    }
+
+    protected override void RefreshObj()
+    {
+        if (GData.g_PlayerData.GetTime().Ticks > NextGetRankColTime && IsSend == false)
+        {
+            GetRankData R = new GetRankData();
+            R.Aid = GData.g_PlayerData.AccountData.lAID;
+            TalvoviaTool.Send(R);
+
+            NextGetRankColTime = GData.g_PlayerData.GetTime().Ticks + 10000000 * 60;
+
+            IsSend = true;
+        }
+        else
+        {
+            // While a request is pending nothing is drawn; the rows are built on a later refresh
+            // once IsSend is false.
+            if (IsSend)
+            {
+                return;
+            }
+
+            Number.text = GameDataReader._STRINGDATA_.GetString(1021);
+            GamePoint.text = string.Format(CultureInfo.InvariantCulture, "{0:0,0}", GData.g_PlayerData.GetAccount().GamePoint);
+
+            StartCoroutine(CreateRankRows());
+        }
+    }
+
+    IEnumerator CreateRankRows()
+    {
+        for (int i = 0; i < RankCol.Length; i++)
+        {
+            RankRow R = Instantiate(RankRowResources, RowParents);
+
+            // Number ends up showing the last row with a nonzero Aid, replacing the default text
+            // set before the coroutine.
+            if (RankCol[i].Aid != 0)
+            {
+                Number.text = "No." + (i + 1);
+            }
+
+            R.SetData((i + 1), RankCol[i]);
+
+            R.name = i.ToString();
+
+            // Each row adds its own handler, so visibility is updated per row on every scroll; the
+            // null check covers rows already destroyed.
+            OnScrollValueChange += () =>
+            {
+                if (R != null)
+                {
+                    float Offset = R.transform.position.y;
+                    // Hide is active only while the row's world y lies between -1040 and 208.
+                    R.Hide.SetActive(Offset < 208 && Offset > -1040 ? true : false);
+                }
+            };
+
+            // One row per frame spreads instantiation cost across frames for long lists.
+            yield return new WaitForEndOfFrame();
+        }
+
+        yield return new WaitForEndOfFrame();
+
+        Grid.SetLayoutVertical();
+        // Rows are laid out before the grid is moved; the first visibility pass runs half a second
+        // later so positions have settled.
+        Grid.transform.localPosition = new Vector3(50, -6000, 0);
+
+        Countdown.Set(gameObject, 0.5f, () =>
+        {
+            if (OnScrollValueChange != null)
+            {
+                OnScrollValueChange();
+            }
+            Scroll.enabled = true;
+        });
+    }
+}
