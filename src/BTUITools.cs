@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using BT.Network.Protocols;
 
 public static class BTUITools {
 	/// <summary>

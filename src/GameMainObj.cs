@@ -93,12 +93,12 @@ public class GameMainObj : GeneralWnd<GameMainObj> {
 	}
 
 	IEnumerator ActiveRankSystem(){
-		BT.Network.Rank rank = BT.Network.Rank.Instance;
+		Rank rank = Rank.Instance;
 		rank.Activate();
 		// Waits one second after Activate before Login, and Start waits for this whole coroutine
 		// before going on.
 		yield return new WaitForSeconds (1);
-		BT.Network.Rank.Instance.Login (success=>{
+		Rank.Instance.Login (success=>{
 			System.Console.Write("RankLogin : "+success);
 		});
 		yield break;

@@ -49,7 +49,7 @@ public class GetCoinEffect : GeneralObj
     }
 
     //開始播放
-    public void StartShow(Transform Target,System.Action Event)
+    public void StartShow(Transform Target,System.Action Event = null)
     {
         FlyEvent = Event;
         FlyTarget = Target;

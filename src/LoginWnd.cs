@@ -87,7 +87,7 @@ public class LoginWnd : GeneralWnd<LoginWnd>
         }
 
         var Result = CheckActionTask.Check(stream);
-        if (Result == DEFINE.RESULT.SUCCESS)
+        if (Result == DEFINE.RESULT.OK)
         {
             Msg.text = string.Empty;
             TalvoviaTool.Send(stream);

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// A fresh world for each test: the engine stand-in reset, the game's static state cleared, and
+/// the objects of a window built by hand, as the Unity editor's prefabs would hold them.
+/// </summary>
+public static class World
+{
+    public static void Fresh()
+    {
+        EngineLoop.Reset();
+        foreach (Type t in typeof(GameMainObj).Assembly.GetTypes())
+        {
+            if (t.IsGenericTypeDefinition) continue;
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+                if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(GeneralWnd<>))
+                    b.GetField("g_Self").SetValue(null, null);
+        }
+        MainScreen.AllWndCol.Clear();
+        GData.ReIniPlayerDataCache();
+        SetStatic(typeof(Store), "Singleton", null);
+        SetStatic(typeof(Rank), "Singleton", null);
+        UnityEngine.Purchasing.UnityPurchasing.Clear();
+        UnityEngine.Advertisements.Advertisement.Unavailable = false;
+        ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
+        AndroidJavaObject.Calls.Clear();
+    }
+
+    public static void SetStatic(Type type, string field, object value)
+    {
+        type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
+    }
+
+    /// <summary>A prefab root served by Resources at path; build its children under it.</summary>
+    public static GameObject Prefab(string path)
+    {
+        GameObject root = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        Resources.Register(path, root);
+        return root;
+    }
+
+    /// <summary>A child object of parent holding a component T.</summary>
+    public static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>Presses a button as a tap on the screen would.</summary>
+    public static void Click(GameObject button)
+    {
+        UIEventListener.Get(button).OnPointerClick(null);
+    }
+}
