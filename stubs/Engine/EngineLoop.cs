@@ -76,6 +76,9 @@ namespace UnityEngine
             Time.frameCount = 0;
             PlayerPrefs.DeleteAll();
             Resources.Clear();
+            Social.Active = new SocialPlatforms.Local();
+            Application.systemLanguage = SystemLanguage.English;
+            AudioListener.volume = 1f;
         }
 
         static void Resume(bool endOfFrame)

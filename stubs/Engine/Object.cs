@@ -42,7 +42,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in EngineLoop.s_Objects.ToArray())
-                if (go.activeInHierarchy)
+                if (go.activeInHierarchy && !go.IsAsset)
                     foreach (Component c in go.m_Components)
                         if (c is T found) return found;
             return null;
@@ -308,7 +308,7 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             foreach (GameObject go in EngineLoop.s_Objects)
-                if (go.name == name && go.activeInHierarchy) return go;
+                if (go.name == name && go.activeInHierarchy && !go.IsAsset) return go;
             return null;
         }
     }
