@@ -27,6 +27,7 @@ public static class World
         UnityEngine.Advertisements.Advertisement.Unavailable = false;
         ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
         AndroidJavaObject.Calls.Clear();
+        Application.systemLanguage = SystemLanguage.English;
     }
 
     public static void SetStatic(Type type, string field, object value)
