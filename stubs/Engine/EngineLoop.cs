@@ -30,7 +30,10 @@ namespace UnityEngine
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
-            foreach (GameObject go in s_Objects.ToArray())
+            // As in Unity, every pending Start runs before the frame's first Update.
+            GameObject[] objects = s_Objects.ToArray();
+            for (int pass = 0; pass < 2; pass++)
+            foreach (GameObject go in objects)
             {
                 if (go.m_Destroyed || !go.activeInHierarchy || go.IsAsset) continue;
                 foreach (Component c in go.m_Components.ToArray())
@@ -42,7 +45,7 @@ namespace UnityEngine
                         mb.m_Started = true;
                         if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
                     }
-                    Call(mb, "Update");
+                    if (pass == 1) Call(mb, "Update");
                 }
             }
 
