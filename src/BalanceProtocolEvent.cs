@@ -45,9 +45,8 @@ public class BalanceProtocolEvent : ProtocolReceived
                 }
             };
 
-        // Order matters here. The player cache is reset and the windows destroyed before the
-        // disconnect, and the login window is shown last. LoginWnd.g_Self must still exist after
-        // MainScreen's windows are destroyed.
+        // Order matters here. The player cache is reset and the windows closed before the
+        // disconnect, and a new login window is made and shown last.
         OnB2C_DisconnectClientReceived += (e, protocolData) =>
                                             {
                                                 ((DEFINE.RESULT)(int)protocolData.uResult).SendNote();
@@ -55,9 +54,10 @@ public class BalanceProtocolEvent : ProtocolReceived
                                                 // 重設玩家資料快取
                                                 GData.ReIniPlayerDataCache();
                                                 // 銷毀場景上，所有的視窗
-                                                GeneralWnd<MainScreen>.DestroyWnd();
+                                                MainScreen.CloseWnd();
                                                 GeneralWnd<NetWorkTask>.g_Self.DisConnect();
 
+                                                GeneralWnd<LoginWnd>.Create(GeneralWnd<MainScreen>.g_Self.transform, "ResGUI/Unit/LoginPage");
                                                 GeneralWnd<LoginWnd>.g_Self.ObjShow(true);
 
                                             };

@@ -80,9 +80,8 @@ public class RankWnd : GeneralWnd<RankWnd>
         {
             RankRow R = Instantiate(RankRowResources, RowParents);
 
-            // Number ends up showing the last row with a nonzero Aid, replacing the default text
-            // set before the coroutine.
-            if (RankCol[i].Aid != 0)
+            // The player's own row replaces the default text set before the coroutine.
+            if (RankCol[i].Aid == GData.g_PlayerData.AccountData.lAID)
             {
                 Number.text = "No." + (i + 1);
             }
