@@ -27,6 +27,12 @@ public static class World
         UnityEngine.Advertisements.Advertisement.Unavailable = false;
         ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
         AndroidJavaObject.Calls.Clear();
+        // The protocol events are static: drop queued messages and the handlers each connection adds.
+        foreach (FieldInfo f in typeof(BT.Network.ProtocolReceived).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+            f.SetValue(MainProtocolEvent.m_Event, null);
+        foreach (object e in new object[] { MainProtocolEvent.m_Event, BalanceProtocolEvent.m_Event })
+            ((Queue<Action>)e.GetType().GetField("AsyncAction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e)).Clear();
+        typeof(NetWorkTask).GetProperty("m_ConnectObj").SetValue(null, null);
     }
 
     public static void SetStatic(Type type, string field, object value)
