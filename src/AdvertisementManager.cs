@@ -15,6 +15,7 @@ public static class AdvertisementManager {
 
     static void Create() {
         InstanceCol.Add(new UnityAD());
+        InstanceCol.Add(new ViidleAD());
     }
     
 	public static void ShowRewardAd(Action<bool,bool> CallBack)

@@ -23,6 +23,7 @@ public static class World
         GData.ReIniPlayerDataCache();
         SetStatic(typeof(Store), "Singleton", null);
         SetStatic(typeof(Rank), "Singleton", null);
+        SetStatic(typeof(AdvertisementManager), "InstanceCol", new List<IAdvertisement>());
         UnityEngine.Purchasing.UnityPurchasing.Clear();
         UnityEngine.Advertisements.Advertisement.Unavailable = false;
         ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
