@@ -57,6 +57,9 @@ public class Store
 
     private static Store CreateInstance()
     {
+#if UNITY_IOS
+        return new IOSStore();
+#endif
         if (ParameterManager.g_Self.IsGoopay)
         {
             return new GoopayStore();
