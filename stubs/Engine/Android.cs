@@ -1,7 +1,8 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass, AndroidJavaObject, AndroidJavaProxy). No
 // Java runs here: each call is recorded in AndroidJavaObject.Calls; a call that returns an object
-// gives a new stand-in object of the same Java class, other results are empty. A Java library that
-// the game drives through the bridge answers through its own stand-in (Goopay.cs).
+// gives a new stand-in object of the same Java class, a java.io.File's exists() looks at the file,
+// other results are empty. A Java library that the game drives through the bridge answers through
+// its own stand-in (Goopay.cs).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -19,10 +20,12 @@ namespace UnityEngine
         };
 
         readonly string m_ClassName;
+        readonly object[] m_Args;
 
         public AndroidJavaObject(string className, params object[] args)
         {
             m_ClassName = className;
+            m_Args = args;
             Invoke("<init>", args);
         }
         AndroidJavaObject(string className, bool record) { m_ClassName = className; }
@@ -36,6 +39,7 @@ namespace UnityEngine
         object Invoke(string methodName, object[] args)
         {
             Calls.Add(new KeyValuePair<string, object[]>(m_ClassName + "." + methodName, args));
+            if (m_ClassName == "java.io.File" && methodName == "exists") return System.IO.File.Exists((string)m_Args[0]);
             return s_Libraries.TryGetValue(m_ClassName, out Func<string, object[], object> library) ? library(methodName, args) : null;
         }
 

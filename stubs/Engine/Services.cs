@@ -118,7 +118,7 @@ namespace UnityEngine
         /// <summary>The device's language; a setting of this stand-in (English unless changed).</summary>
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "persistentData");
+        public static string persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "persistentData")).FullName;
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
