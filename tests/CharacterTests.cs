@@ -1,0 +1,83 @@
+using GameDataReader;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class CharacterTests
+{
+    /// <summary>The character window's prefab and its row's prefab.</summary>
+    internal static void Prefabs()
+    {
+        Menus.Fill(World.Prefab("ResGUI/SelectCharacterWnd/SelectCharacterWnd").AddComponent<SelectCharacterWnd>());
+        Menus.Fill(World.Prefab("ResGUI/SelectCharacterWnd/Character").AddComponent<Character>());
+    }
+
+    internal static Character Row(uint id)
+    {
+        return SelectCharacterWnd.g_Self.CharacterParent.Find(id.ToString()).GetComponent<Character>();
+    }
+
+    internal static void Press(uint id)
+    {
+        World.Click(Row(id).BtnImage.gameObject);
+    }
+
+    [Fact]
+    public void BuyingAndChoosingMovesInUse()
+    {
+        World.Fresh();
+        Prefabs();
+        Menus.Start(GameMainObj.Mode.SelectCharacterWnd);
+        SelectCharacterWnd wnd = SelectCharacterWnd.g_Self;
+        Assert.Equal(XmlData<uint, _CHARACTER_>.m_Datas.Count, wnd.CharacterParent.childCount);
+        Assert.Equal("1000", wnd.CoinNumText.text);
+        Assert.True(Row(1).UseTag.activeSelf);
+        Assert.True(Row(2).Lock.activeSelf);
+
+        Press(2);
+        Press(3);
+        ClientPlayerDataCache saved = Menus.Saved();
+        Assert.Equal(500, saved.AccountData.Money);
+        Assert.Equal("500", wnd.CoinNumText.text);
+        Assert.True(saved.CharacterCol.Col[2].IsNew);
+        Assert.False(saved.CharacterCol.HasData(3));
+        Assert.True(Row(3).Lock.activeSelf);
+
+        Press(2);
+        saved = Menus.Saved();
+        Assert.True(saved.CharacterCol.Col[2].IsUsing);
+        Assert.False(saved.CharacterCol.Col[2].IsNew);
+        Assert.False(saved.CharacterCol.Col[1].IsUsing);
+        Assert.True(Row(2).UseTag.activeSelf);
+        Assert.False(Row(1).UseTag.activeSelf);
+        Assert.NotNull(PlayWnd.g_Self);
+    }
+
+    [Fact]
+    public void CommunityRankPointAndPurchaseCharacters()
+    {
+        World.Fresh();
+        Prefabs();
+        Menus.Tip("ResGUI/Unit/TipPoints");
+        Menus.Start(GameMainObj.Mode.SelectCharacterWnd);
+        ParameterManager.g_Self.UrlLinks = new[] { "en", "tw", "cn", "jp" };
+
+        Press(4);
+        Assert.True(Menus.Saved().CharacterCol.HasData(4));
+
+        Press(5);
+        Assert.False(Menus.Saved().CharacterCol.HasData(5));
+        Assert.Equal("5000", TipWnd.g_Self.MsgCol[0].text);
+        Assert.Equal(_STRINGDATA_.GetString(1019, 0, 5000), TipWnd.g_Self.MsgCol[1].text);
+
+        Press(7);
+        Assert.False(Menus.Saved().CharacterCol.HasData(7));
+        Assert.False(Menus.Saved().AccountData.RemoveAd);
+
+        UnityPurchasing.PayNext();
+        Press(7);
+        Assert.True(Menus.Saved().CharacterCol.Col[7].IsNew);
+        Assert.True(Menus.Saved().AccountData.RemoveAd);
+        Assert.False(Row(7).Lock.activeSelf);
+    }
+}
