@@ -166,7 +166,9 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
+        // Done from this frame on; 0 is done at once.
+        internal int m_DoneFrame;
+        public bool isDone { get { return Time.frameCount >= m_DoneFrame; } internal set { m_DoneFrame = value ? 0 : int.MaxValue; } }
         public float progress { get { return isDone ? 1f : 0f; } }
     }
 

@@ -64,7 +64,8 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync(string path)
         {
-            return new ResourceRequest { asset = Load(path), isDone = true };
+            // As in Unity, the request is done on a later frame, never at once.
+            return new ResourceRequest { asset = Load(path), m_DoneFrame = Time.frameCount + 1 };
         }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
