@@ -319,7 +319,7 @@ public class SnakeEventManager : ColliderManager
             shock.TargetCamera = GeneralWnd<PlayWnd>.g_Self.PlayCamera;
             shock.S = 0.02f;
             shock.RangeMax = new Vector3(0.5f, 0.5f, 0.5f);
-            shock.RangeMax = new Vector3(-0.5f, -0.5f, -0.5f);
+            shock.RangeMin = new Vector3(-0.5f, -0.5f, -0.5f);
         }
         // Times accumulates, so each further hit adds 3 more shakes.
         shock.Times += 3;
@@ -438,7 +438,7 @@ public class SnakeEventManager : ColliderManager
             shock.TargetCamera = GeneralWnd<PlayWnd>.g_Self.PlayCamera;
             shock.S = 0.02f;
             shock.RangeMax = new Vector3(0.5f, 0.5f, 0.5f);
-            shock.RangeMax = new Vector3(-0.5f, -0.5f, -0.5f);
+            shock.RangeMin = new Vector3(-0.5f, -0.5f, -0.5f);
         }
         shock.Times += 3;
         Countdown.Set(GeneralWnd<GameMainObj>.g_Self.gameObject, PlayTime, () =>
@@ -537,7 +537,7 @@ public class SnakeEventManager : ColliderManager
             shock.TargetCamera = GeneralWnd<PlayWnd>.g_Self.PlayCamera;
             shock.S = 0.02f;
             shock.RangeMax = new Vector3(0.5f, 0.5f, 0.5f);
-            shock.RangeMax = new Vector3(-0.5f, -0.5f, -0.5f);
+            shock.RangeMin = new Vector3(-0.5f, -0.5f, -0.5f);
         }
         shock.Times += 3;
         // This is checked after removal, so the run pauses only when the removed segment was the
