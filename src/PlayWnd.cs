@@ -724,7 +724,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
 
             Mask.transform.localPosition = lToPosTotal;
             mask.transform.localPosition = Vector3.zero;
-            Countdown.Set(GameMainObj.g_Self.gameObject, 3, () =>
+            Countdown.Set(GameMainObj.g_Self.gameObject, 3f, () =>
             {
                 if (Mask != null)
                     Destroy(Mask.gameObject);

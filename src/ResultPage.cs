@@ -482,7 +482,7 @@ public class ResultPage : GeneralWnd<ResultPage>
                         break;
                 }
 
-                Countdown.Set(gameObject, 3, () => { IsFinish = true; });
+                Countdown.Set(gameObject, 3f, () => { IsFinish = true; });
             });
 
             while (IsFinish == false)
