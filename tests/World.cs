@@ -25,6 +25,10 @@ public static class World
         SetStatic(typeof(Rank), "Singleton", null);
         UnityEngine.Purchasing.UnityPurchasing.Clear();
         UnityEngine.Advertisements.Advertisement.Unavailable = false;
+        UnityEngine.Advertisements.Advertisement.Shown.Clear();
+        SetStatic(typeof(ResultPage), "DieTimes", 0);
+        Snake.First = Snake.Last = null;
+        Snake.SnakeCount = 0;
         ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
         AndroidJavaObject.Calls.Clear();
     }
