@@ -17,7 +17,6 @@ public static class Play
 {
     public static PlayWnd Prefab;
     public static ParameterManager Params;
-    public static ResultPage Result;
 
     public static T Window<T>(string path) where T : Component
     {
@@ -53,9 +52,9 @@ public static class Play
         Params.RPRank = new[] { int.MaxValue };
         Params.RewardType = new[] { DEFINE.RewardTypeEnum.None };
         Params.RewardValue = new[] { 0 };
-        Result = Window<ResultPage>("ResGUI/PlayWnd/ResultPage");
-        Result.BoxSpeed = 0.1f;
-        Result.GetCoinObj.SetActive(false);
+        ResultPage result = Window<ResultPage>("ResGUI/PlayWnd/ResultPage");
+        result.BoxSpeed = 0.1f;
+        result.GetCoinObj.SetActive(false);
         Prefab = Window<PlayWnd>("ResGUI/PlayWnd/PlayWnd");
         Prefab.StyleName = new[] { "A", "B" };
         Prefab.FloorCount = Prefab.Obstacle1Count = Prefab.Obstacle2Count = Prefab.Obstacle3Count
@@ -91,14 +90,15 @@ public static class Play
         root.AddComponent<AudioSource>();
         root.AddComponent<AudioManager>();
         root.AddComponent<GameMainObj>();
-        while (MainWnd.g_Self == null) EngineLoop.Frame();
+        Assert.True(Until(() => MainWnd.g_Self != null));
     }
 
     /// <summary>Plays from the main menu until the animals run.</summary>
     public static PlayWnd Run()
     {
         World.Click(MainWnd.g_Self.PlayBtn);
-        return Until(() => PlayWnd.g_Self.IsStart) ? PlayWnd.g_Self : null;
+        Assert.True(Until(() => PlayWnd.g_Self.IsStart));
+        return PlayWnd.g_Self;
     }
 
     public static bool Until(Func<bool> done)
@@ -220,9 +220,10 @@ public class RunTests
         row.Cast<Transform>().Where(t => t.name.Length == 12 && char.IsDigit(t.name[1]));
 
     [Fact]
-    public void RowsKeepTheStartFreeFitWallsInTheLanesAndLeaveTheNextCoinOnAFreeLane()
+    public void RowsKeepTheStartFreeFitWallsInTheLanesLeaveTheNextCoinOnAFreeLaneAndChangeStyle()
     {
         Play.Build();
+        Play.Prefab.ChangeStyleRowCountMin = Play.Prefab.ChangeStyleRowCountMax = 30;
         Play.Open();
         PlayWnd play = PlayWnd.g_Self;
         EngineLoop.Run(1f);
@@ -230,25 +231,28 @@ public class RunTests
         Assert.All(play.RowCol.Where(r => r.localPosition.y <= 7), r => Assert.Equal(7, r.childCount));
 
         Play.Run();
-        int walls = 0, coins = 0;
+        int coins = 0;
+        HashSet<char> styles = new HashSet<char>();
         for (int sample = 0; sample < 8; sample++)
         {
             foreach (Transform row in play.RowCol)
+            {
+                styles.Add(Assert.Single(row.Cast<Transform>().Where(t => t.name.Contains("F001")).Select(t => t.name[0]).Distinct()));
                 foreach (Transform wall in Walls(row))
                 {
                     int width = wall.name[1] - '0', from = (int)wall.localPosition.x;
                     Assert.InRange(from, -2, 3 - width);
-                    walls++;
                     foreach (Transform coin in row.Cast<Transform>().Where(t => t.localPosition == new Vector3(t.localPosition.x, -1, -1)))
                     {
                         coins++;
-                        if (width < 5) Assert.False(coin.localPosition.x >= from && coin.localPosition.x < from + width, wall.name + " " + from + " " + coin.localPosition.x);
+                        if (width < 5) Assert.False(coin.localPosition.x >= from && coin.localPosition.x < from + width);
                     }
                 }
+            }
             EngineLoop.Run(10f, 0.1f);
         }
-        Debug.Log("walls " + walls + " coins " + coins);
         Assert.True(coins > 10);
+        Assert.Equal(2, styles.Count); // the style changes every 30 rows
     }
 
     [Fact]
