@@ -26,6 +26,10 @@ public static class World
         SetStatic(typeof(AdvertisementManager), "InstanceCol", new List<IAdvertisement>());
         UnityEngine.Purchasing.UnityPurchasing.Clear();
         UnityEngine.Advertisements.Advertisement.Unavailable = false;
+        UnityEngine.Advertisements.Advertisement.Shown.Clear();
+        SetStatic(typeof(ResultPage), "DieTimes", 0);
+        Snake.First = Snake.Last = null;
+        Snake.SnakeCount = 0;
         ViidleUnityPlugin.AD.ViidleAd.Unavailable = false;
         AndroidJavaObject.Calls.Clear();
         // The protocol events are static: drop queued messages and the handlers each connection adds.
