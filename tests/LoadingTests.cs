@@ -22,7 +22,7 @@ public class LoadingTests
         Assert.Null(got);
         new GameObject("GameMainObj").AddComponent<GameMainObj>().enabled = false;
         ResourcesLoadManager.LoadMultipleAsync(new[] { "Floor/RoadSide", "Elements/Original/Key", "Coin/Coin" }, objs => got = objs);
-        EngineLoop.Frame();
+        EngineLoop.Run(0.1f);
         Assert.Equal(new Object[] { side, null, coin }, got);
     }
 

@@ -29,6 +29,7 @@ public class ShopTests
         Assert.Equal("1000", shop.CoinText.text);
 
         World.Click(shop.BuyBtnCol[1]);
+        EngineLoop.Frame();
         Assert.NotEmpty(_STRINGDATA_.GetString(10201));
         Assert.Equal(_STRINGDATA_.GetString(10201), TipWnd.g_Self.MsgCol[0].text);
         Assert.Equal(1000, Menus.Saved().AccountData.Money);
@@ -37,6 +38,7 @@ public class ShopTests
 
         UnityPurchasing.PayNext();
         World.Click(shop.BuyBtnCol[1]);
+        EngineLoop.Frame();
         Assert.Null(TipWnd.g_Self);
         Assert.Equal(1000 + XmlData<uint, _SHOP_>.GetData(2).SellValue, Menus.Saved().AccountData.Money);
         Assert.True(Menus.Saved().AccountData.RemoveAd);
