@@ -8,8 +8,8 @@ public class CharacterTests
     /// <summary>The character window's prefab and its row's prefab.</summary>
     internal static void Prefabs()
     {
-        Menus.Fill(World.Prefab("ResGUI/SelectCharacterWnd/SelectCharacterWnd").AddComponent<SelectCharacterWnd>());
-        Menus.Fill(World.Prefab("ResGUI/SelectCharacterWnd/Character").AddComponent<Character>());
+        World.Window<SelectCharacterWnd>("ResGUI/SelectCharacterWnd/SelectCharacterWnd");
+        World.Window<Character>("ResGUI/SelectCharacterWnd/Character");
     }
 
     internal static Character Row(uint id)
@@ -36,7 +36,7 @@ public class CharacterTests
 
         Press(2);
         Press(3);
-        ClientPlayerDataCache saved = Menus.Saved();
+        ClientPlayerDataCache saved = World.Saved();
         Assert.Equal(500, saved.AccountData.Money);
         Assert.Equal("500", wnd.CoinNumText.text);
         Assert.True(saved.CharacterCol.Col[2].IsNew);
@@ -44,7 +44,7 @@ public class CharacterTests
         Assert.True(Row(3).Lock.activeSelf);
 
         Press(2);
-        saved = Menus.Saved();
+        saved = World.Saved();
         Assert.True(saved.CharacterCol.Col[2].IsUsing);
         Assert.False(saved.CharacterCol.Col[2].IsNew);
         Assert.False(saved.CharacterCol.Col[1].IsUsing);
@@ -63,21 +63,21 @@ public class CharacterTests
         ParameterManager.g_Self.UrlLinks = new[] { "en", "tw", "cn", "jp" };
 
         Press(4);
-        Assert.True(Menus.Saved().CharacterCol.HasData(4));
+        Assert.True(World.Saved().CharacterCol.HasData(4));
 
         Press(5);
-        Assert.False(Menus.Saved().CharacterCol.HasData(5));
+        Assert.False(World.Saved().CharacterCol.HasData(5));
         Assert.Equal("5000", TipWnd.g_Self.MsgCol[0].text);
         Assert.Equal(_STRINGDATA_.GetString(1019, 0, 5000), TipWnd.g_Self.MsgCol[1].text);
 
         Press(7);
-        Assert.False(Menus.Saved().CharacterCol.HasData(7));
-        Assert.False(Menus.Saved().AccountData.RemoveAd);
+        Assert.False(World.Saved().CharacterCol.HasData(7));
+        Assert.False(World.Saved().AccountData.RemoveAd);
 
         UnityPurchasing.PayNext();
         Press(7);
-        Assert.True(Menus.Saved().CharacterCol.Col[7].IsNew);
-        Assert.True(Menus.Saved().AccountData.RemoveAd);
+        Assert.True(World.Saved().CharacterCol.Col[7].IsNew);
+        Assert.True(World.Saved().AccountData.RemoveAd);
         Assert.False(Row(7).Lock.activeSelf);
     }
 }

@@ -12,12 +12,12 @@ public class LandTests
         Locker locker = World.Child<Locker>(land.gameObject, "Locker");
         locker.LockObj = World.Child(land.gameObject, "Opened");
         locker.UnLockNeedKeyNum = 2;
-        land.LockerCol = new[] { Menus.Fill(locker) };
-        AnimalController animal = Menus.Fill(World.Child<AnimalController>(land.gameObject, "Animal"));
+        land.LockerCol = new[] { World.Fill(locker) };
+        AnimalController animal = World.Fill(World.Child<AnimalController>(land.gameObject, "Animal"));
         animal.AnimalActionCol = new[] { AnimalController.AnimalAction.ChangeAction, AnimalController.AnimalAction.Move };
         animal.V3Col = new[] { Vector3.zero, new Vector3(10, 0, 0) };
         animal.Value = new[] { new Vector2(5, 0), new Vector2(20, 0) };
-        return Menus.Fill(land);
+        return World.Fill(land);
     }
 
     /// <summary>The menus with PlayWnd behind, then the land window with two lands: free, and three characters.</summary>
@@ -26,13 +26,13 @@ public class LandTests
         Menus.Tip("ResGUI/Unit/TipKey");
         Menus.Tip("ResGUI/Unit/TipNewScene");
         World.Prefab("ResGUI/Unit/TipLand");
-        LandWnd prefab = Menus.Fill(World.Prefab("ResGUI/LandWnd/LandWnd").AddComponent<LandWnd>());
+        LandWnd prefab = World.Window<LandWnd>("ResGUI/LandWnd/LandWnd");
         prefab.LandID = new uint[] { 1, 2 };
         prefab.LandBtnCol = new LandBtn[2];
         Land land = LandPrefab();
         for (int i = 0; i < 2; i++)
         {
-            LandBtn btn = prefab.LandBtnCol[i] = Menus.Fill(World.Child<LandBtn>(prefab.gameObject, "LandBtn" + i));
+            LandBtn btn = prefab.LandBtnCol[i] = World.Fill(World.Child<LandBtn>(prefab.gameObject, "LandBtn" + i));
             btn.CharacterNum = i * 3;
             btn.LandResources = land;
         }
@@ -57,7 +57,7 @@ public class LandTests
         Assert.NotNull(MainScreen.g_Self.transform.Find("TipLand(Clone)"));
         Assert.Equal("x 1", wnd.KeyNum.text);
         Assert.Equal(2u, Shown(wnd).LandID);
-        Assert.False(Menus.Saved().LandCol.Col[2].UnLockRecord[0]);
+        Assert.False(World.Saved().LandCol.Col[2].UnLockRecord[0]);
 
         AnimalController animal = Shown(wnd).GetComponentInChildren<AnimalController>();
         Assert.Equal(new Vector3(10, 0, 0), animal.transform.localPosition);
@@ -89,20 +89,20 @@ public class LandTests
         World.Click(locker.Event);
         Assert.True(TipWnd.g_Self.ObjCol[1].activeSelf);
         Assert.False(TipWnd.g_Self.ObjCol[2].activeSelf);
-        Assert.Equal(1, Menus.Saved().AccountData.KeyNum);
+        Assert.Equal(1, World.Saved().AccountData.KeyNum);
         World.Click(TipWnd.g_Self.ObjCol[0]);
         Assert.Null(TipWnd.g_Self);
 
         World.Click(wnd.RewardKey);
         EngineLoop.Frame();
-        Assert.Equal(2, Menus.Saved().AccountData.KeyNum);
+        Assert.Equal(2, World.Saved().AccountData.KeyNum);
         Assert.Equal("x 2", wnd.KeyNum.text);
 
         World.Click(locker.Event);
         Assert.True(TipWnd.g_Self.ObjCol[2].activeSelf);
         World.Click(TipWnd.g_Self.m_OKEvent);
-        Assert.Equal(0, Menus.Saved().AccountData.KeyNum);
-        Assert.True(Menus.Saved().LandCol.Col[1].UnLockRecord[0]);
+        Assert.Equal(0, World.Saved().AccountData.KeyNum);
+        Assert.True(World.Saved().LandCol.Col[1].UnLockRecord[0]);
         EngineLoop.Run(3f);
         Assert.False(locker.gameObject.activeSelf);
         Assert.True(locker.LockObj.activeSelf);

@@ -43,13 +43,13 @@ public static class Menu
         account.LastDailyGiftTime = lastSpin;
         GData.g_PlayerData.UpdateData(account);
         GameObject p = World.Prefab("ResGUI/MainWnd/MainWnd");
-        MainWnd w = Wire(p.AddComponent<MainWnd>());
+        MainWnd w = World.Fill(p.AddComponent<MainWnd>());
         w.CoinNumText = World.Child<Text>(p, "CoinNumText");
         w.Title = World.Child<Image>(p, "Title");
         w.TitleResources = new Sprite[4];
         w.LangBtnCol = new GameObject[4];
         for (int i = 0; i < 4; i++) w.LangBtnCol[i] = World.Child(p, "Lang" + i);
-        w.SpinWnd = Wire(World.Child<SpinWnd>(p, "SpinWnd"));
+        w.SpinWnd = World.Fill(World.Child<SpinWnd>(p, "SpinWnd"));
         w.SpinWnd.RewardCoin = World.Child<Text>(w.SpinWnd.gameObject, "RewardCoin");
         w.SpinWnd.CoinNum = new[] { 10, 20, 30, 40, 50, 60 };
         w.SpinWnd.CoinProb = new[] { 1, 1, 1, 1, 1, 1 };
@@ -61,12 +61,6 @@ public static class Menu
     }
 
     // Each GameObject field of the window names a child of its own.
-    static T Wire<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in typeof(T).GetFields())
-            if (f.FieldType == typeof(GameObject)) f.SetValue(c, World.Child(c.gameObject, f.Name));
-        return c;
-    }
 }
 
 public class MainMenuTests

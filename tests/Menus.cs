@@ -1,6 +1,3 @@
-using System;
-using System.Reflection;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,21 +10,21 @@ public static class Menus
     /// <summary>Runs the game's start-up until the splash is gone and the first window is up.</summary>
     public static void Start(GameMainObj.Mode mode, bool goopay = false)
     {
-        Fill(World.Prefab("ResGUI/MainScreen/MainScreen").AddComponent<MainScreen>());
+        World.Window<MainScreen>("ResGUI/MainScreen/MainScreen");
         World.Prefab("ResGUI/ParameterManager/ParameterManager").AddComponent<ParameterManager>().IsGoopay = goopay;
-        Fill(World.Prefab("ResGUI/UI/Splash").AddComponent<Splash>());
+        World.Window<Splash>("ResGUI/UI/Splash");
         // PlayWnd behind the menus: one style, its ground of one piece, nobody in line yet.
-        PlayWnd play = Fill(World.Prefab("ResGUI/PlayWnd/PlayWnd").AddComponent<PlayWnd>());
+        PlayWnd play = World.Window<PlayWnd>("ResGUI/PlayWnd/PlayWnd");
         play.StyleName = new[] { "S" };
         play.DefaultSnakeLength = 0;
         play.CreateMode = PlayWnd.CreateModeEnum.Prefabs;
-        GroundCreator ground = Fill(World.Prefab("Ground/Ground").AddComponent<GroundCreator>());
+        GroundCreator ground = World.Window<GroundCreator>("Ground/Ground");
         ObjManager group = ground.gameObject.AddComponent<ObjManager>();
         group.Group = play.Default = new[] { ground };
         ground.GroupCol = new[] { group };
         foreach (string path in new[] { "ResGUI/Unit/IAPWaitWnd", "Particles/PA_CharacterOpen", "Coin/CoinEffect", "ResGUI/Unit/TipAds" })
             World.Prefab(path);
-        Fill(World.Prefab("ResGUI/Unit/GetCoinEffect").AddComponent<GetCoinEffect>());
+        World.Window<GetCoinEffect>("ResGUI/Unit/GetCoinEffect");
         Tip("ResGUI/Unit/TipWnd");
         for (int id = 1; id <= 8; id++)
             World.Child<Animator>(World.Prefab("Character/" + id + "/body"), "Model");
@@ -42,32 +39,10 @@ public static class Menus
     /// <summary>A tip window's prefab: two messages, a picture and three switchable objects.</summary>
     public static TipWnd Tip(string path)
     {
-        TipWnd tip = Fill(World.Prefab(path).AddComponent<TipWnd>());
+        TipWnd tip = World.Window<TipWnd>(path);
         tip.MsgCol = new[] { World.Child<Text>(tip.gameObject, "Msg0"), World.Child<Text>(tip.gameObject, "Msg1") };
         tip.PicCol = new[] { World.Child<Image>(tip.gameObject, "Pic") };
         tip.ObjCol = new[] { World.Child(tip.gameObject, "Obj0"), World.Child(tip.gameObject, "Obj1"), World.Child(tip.gameObject, "Obj2") };
         return tip;
-    }
-
-    /// <summary>Gives each unset public field of c that holds an engine object a child of its own, and
-    /// each unset array none, as the editor's prefab would.</summary>
-    public static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(c) != null) continue;
-            if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-            if (t.Assembly != typeof(GameObject).Assembly) continue;
-            if (t == typeof(GameObject)) f.SetValue(c, World.Child(c.gameObject, f.Name));
-            else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(c, World.Child(c.gameObject, f.Name).AddComponent(t));
-        }
-        return c;
-    }
-
-    /// <summary>The player's data as kept in the save.</summary>
-    public static ClientPlayerDataCache Saved()
-    {
-        return JsonConvert.DeserializeObject<ClientPlayerDataCache>(PlayerPrefs.GetString(GData.SaveKey));
     }
 }

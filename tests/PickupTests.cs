@@ -5,7 +5,7 @@ using Kind = SnakeEventManager.EventTypeEnum;
 
 public class PickupTests
 {
-    static int Coins => Play.Saved.AccountData.Money;
+    static int Coins => World.Saved().AccountData.Money;
 
     static void SetCoins(int coins) => Play.Account(a => a.Money = coins);
 
@@ -38,7 +38,7 @@ public class PickupTests
         Assert.True(coin == null);
 
         Play.Hit(Play.Pickup(Kind.Key));
-        Assert.Equal(2, Play.Saved.AccountData.KeyNum);
+        Assert.Equal(2, World.Saved().AccountData.KeyNum);
 
         Vector3 tail = Snake.Last.transform.localPosition;
         Play.Hit(Play.Pickup(Kind.SnakeBody));

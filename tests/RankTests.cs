@@ -14,7 +14,7 @@ public class RankTests
     public void StartUpSignsInAndTheTestWindowReportsAScore()
     {
         World.Fresh();
-        Menus.Fill(World.Prefab("ResGUI/Unit/Test").AddComponent<Test>());
+        World.Window<Test>("ResGUI/Unit/Test");
         Menus.Start(GameMainObj.Mode.Test);
         Assert.True(Social.localUser.authenticated);
 
@@ -26,7 +26,7 @@ public class RankTests
     public void LeaderboardBeforeSignInShowsTip10200()
     {
         World.Fresh();
-        ResultPage page = Menus.Fill(World.Prefab("ResGUI/PlayWnd/ResultPage").AddComponent<ResultPage>());
+        ResultPage page = World.Window<ResultPage>("ResGUI/PlayWnd/ResultPage");
         page.TitleResources = new Sprite[4];
         World.Prefab("Character/1/head");
         Menus.Start(GameMainObj.Mode.PlayWnd);

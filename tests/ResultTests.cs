@@ -38,7 +38,7 @@ public class ResultTests
         Assert.Equal(points.ToString(), result.RankPoints.text);
         Assert.Equal(_STRINGDATA_.GetString(1001, 40), result.RewardCoinText.text);
         Assert.True(result.KeyButton.activeSelf);
-        BT.Network.Protocols.DB_ACCOUNT_DATA saved = Play.Saved.AccountData;
+        BT.Network.Protocols.DB_ACCOUNT_DATA saved = World.Saved().AccountData;
         Assert.Equal(points, saved.GamePoint);
         Assert.Equal(900 + 4 * Play.Params.SnakeCoin, saved.Money);
         Assert.Equal(points, ((UnityEngine.SocialPlatforms.Local)Social.Active).Scores["LEADERBOARD_ID"]);
@@ -55,7 +55,7 @@ public class ResultTests
         Play.Run();
         EngineLoop.Run(2f);
         int distance = Crash();
-        Assert.Equal(record ? distance : best, Play.Saved.AccountData.BestDistance);
+        Assert.Equal(record ? distance : best, World.Saved().AccountData.BestDistance);
         Assert.Equal(_STRINGDATA_.GetString(1000, record ? distance : best), ResultPage.g_Self.BestDistance.text);
         Assert.Equal(record, ResultPage.g_Self.NewRecordTag.activeSelf);
         Assert.Equal((distance * 3).ToString(), ResultPage.g_Self.RKPoint.text);
@@ -75,7 +75,7 @@ public class ResultTests
         Play.Run();
         Crash();
 
-        ClientPlayerDataCache saved = Play.Saved;
+        ClientPlayerDataCache saved = World.Saved();
         Assert.Equal(3, saved.AccountData.TargetRewardIndex);
         Assert.Equal(1000 + 30 + (savedIndex == 0 ? 50 : 0), saved.AccountData.Money);
         Assert.Equal(savedIndex == 0 ? new uint[] { 1, 2 } : new uint[] { 1 }, saved.CharacterCol.GetDatas().Select(c => c.Xid).OrderBy(x => x));

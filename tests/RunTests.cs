@@ -18,21 +18,6 @@ public static class Play
     public static PlayWnd Prefab;
     public static ParameterManager Params;
 
-    public static T Window<T>(string path) where T : Component
-    {
-        GameObject root = World.Prefab(path);
-        T wnd = root.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            if (f.FieldType == typeof(GameObject)) f.SetValue(wnd, World.Child(root, f.Name));
-            else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(wnd, World.Child(root, f.Name).AddComponent(f.FieldType));
-            else if (f.FieldType == typeof(GameObject[])) f.SetValue(wnd, Enumerable.Range(0, 4).Select(i => World.Child(root, f.Name + i)).ToArray());
-            else if (f.FieldType == typeof(Sprite[])) f.SetValue(wnd, Enumerable.Range(0, 4).Select(i => new Sprite()).ToArray());
-            else if (f.FieldType.IsArray && f.GetValue(wnd) == null) f.SetValue(wnd, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-        }
-        return wnd;
-    }
-
     static GameObject Art(string path, Kind kind = Kind.None)
     {
         GameObject art = World.Prefab(path);
@@ -44,18 +29,21 @@ public static class Play
     public static void Build()
     {
         World.Fresh();
-        Window<MainScreen>("ResGUI/MainScreen/MainScreen");
-        Window<Splash>("ResGUI/UI/Splash");
-        Window<MainWnd>("ResGUI/MainWnd/MainWnd").SpinWnd.gameObject.SetActive(false);
-        Window<GetCoinEffect>("ResGUI/Unit/GetCoinEffect");
-        Params = Window<ParameterManager>("ResGUI/ParameterManager/ParameterManager");
+        World.Window<MainScreen>("ResGUI/MainScreen/MainScreen");
+        World.Window<Splash>("ResGUI/UI/Splash");
+        MainWnd main = World.Window<MainWnd>("ResGUI/MainWnd/MainWnd");
+        main.LangBtnCol = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+            main.LangBtnCol[i] = World.Child(main.gameObject, "Lang" + i);
+        World.Window<GetCoinEffect>("ResGUI/Unit/GetCoinEffect");
+        Params = World.Window<ParameterManager>("ResGUI/ParameterManager/ParameterManager");
         Params.RPRank = new[] { int.MaxValue };
         Params.RewardType = new[] { DEFINE.RewardTypeEnum.None };
         Params.RewardValue = new[] { 0 };
-        ResultPage result = Window<ResultPage>("ResGUI/PlayWnd/ResultPage");
+        ResultPage result = World.Window<ResultPage>("ResGUI/PlayWnd/ResultPage");
         result.BoxSpeed = 0.1f;
         result.GetCoinObj.SetActive(false);
-        Prefab = Window<PlayWnd>("ResGUI/PlayWnd/PlayWnd");
+        Prefab = World.Window<PlayWnd>("ResGUI/PlayWnd/PlayWnd");
         Prefab.StyleName = new[] { "A", "B" };
         Prefab.FloorCount = Prefab.Obstacle1Count = Prefab.Obstacle2Count = Prefab.Obstacle3Count
             = Prefab.Obstacle4Count = Prefab.Obstacle5Count = new[] { 1, 1 };
@@ -65,6 +53,7 @@ public static class Play
         Prefab.Ready.SetActive(false);
         Prefab.GO.SetActive(false);
         Prefab.ShopResources = new[] { Art("Shop") };
+        main.TitleResources = result.TitleResources = Prefab.ReadyResources = Prefab.GoResources = new Sprite[4];
         foreach (string style in Prefab.StyleName)
         {
             Art("Floor/" + style + "F001");
@@ -132,8 +121,7 @@ public static class Play
         GData.g_PlayerData.UpdateData(account);
     }
 
-    public static ClientPlayerDataCache Saved => Newtonsoft.Json.JsonConvert.DeserializeObject<ClientPlayerDataCache>(PlayerPrefs.GetString("SaveData"));
-}
+    }
 
 public class RunTests
 {

@@ -121,9 +121,9 @@ public class ServerTests : IDisposable
         PlayWnd.g_Self.Distance = 50;
         SnakeEventManager.IsDoublePoint = false;
         World.Prefab("Character/1/head");
-        Window<ResultPage>("ResGUI/PlayWnd/ResultPage").TitleResources = new Sprite[4];
-        RankWnd rankPrefab = Window<RankWnd>("ResGUI/PlayWnd/RankWnd");
-        rankPrefab.RankRowResources = Window<RankRow>("ResGUI/PlayWnd/RankRow");
+        World.Window<ResultPage>("ResGUI/PlayWnd/ResultPage").TitleResources = new Sprite[4];
+        RankWnd rankPrefab = World.Window<RankWnd>("ResGUI/PlayWnd/RankWnd");
+        rankPrefab.RankRowResources = World.Window<RankRow>("ResGUI/PlayWnd/RankRow");
         for (int i = 0; i < 4; i++)
             rankPrefab.RankRowResources.Cup[i] = World.Child(rankPrefab.RankRowResources.gameObject, "Cup" + i);
         ResultPage.Create(MainScreen.g_Self.transform, "ResGUI/PlayWnd/ResultPage");
@@ -148,10 +148,10 @@ public class ServerTests : IDisposable
     {
         Server.Start();
         Application.logMessageReceived += OnLog;
-        Window<MainScreen>("ResGUI/MainScreen/MainScreen");
-        Window<ParameterManager>("ResGUI/ParameterManager/ParameterManager").RPRank = new int[] { 100000 };
-        Window<LoginWnd>("ResGUI/Unit/LoginPage");
-        MainWnd main = Window<MainWnd>("ResGUI/MainWnd/MainWnd");
+        World.Window<MainScreen>("ResGUI/MainScreen/MainScreen");
+        World.Window<ParameterManager>("ResGUI/ParameterManager/ParameterManager").RPRank = new int[] { 100000 };
+        World.Window<LoginWnd>("ResGUI/Unit/LoginPage");
+        MainWnd main = World.Window<MainWnd>("ResGUI/MainWnd/MainWnd");
         main.TitleResources = new Sprite[4];
         main.LangBtnCol = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -197,22 +197,5 @@ public class ServerTests : IDisposable
             Thread.Sleep(1);
             EngineLoop.Frame();
         }
-    }
-
-    // A window's prefab: the component on a registered root and a child, named after the field,
-    // for each unset object or UI field (windows and arrays are the test's to set).
-    static T Window<T>(string path) where T : Component
-    {
-        GameObject root = World.Prefab(path);
-        T wnd = root.AddComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            Type t = f.FieldType;
-            if (f.GetValue(wnd) != null || typeof(GeneralObj).IsAssignableFrom(t) || !(t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)))
-                continue;
-            GameObject child = World.Child(root, f.Name);
-            f.SetValue(wnd, t == typeof(GameObject) ? child : child.AddComponent(t));
-        }
-        return wnd;
     }
 }

@@ -10,7 +10,7 @@ public class ShopTests
     static ShopWnd Open()
     {
         CharacterTests.Prefabs();
-        ShopWnd shop = Menus.Fill(World.Prefab("ResGUI/ShopWnd/ShopWnd").AddComponent<ShopWnd>());
+        ShopWnd shop = World.Window<ShopWnd>("ResGUI/ShopWnd/ShopWnd");
         shop.BuyBtnCol = new GameObject[5];
         for (int i = 0; i < 5; i++)
             shop.BuyBtnCol[i] = World.Child(shop.gameObject, "Buy" + i);
@@ -32,16 +32,16 @@ public class ShopTests
         EngineLoop.Frame();
         Assert.NotEmpty(_STRINGDATA_.GetString(10201));
         Assert.Equal(_STRINGDATA_.GetString(10201), TipWnd.g_Self.MsgCol[0].text);
-        Assert.Equal(1000, Menus.Saved().AccountData.Money);
-        Assert.False(Menus.Saved().AccountData.RemoveAd);
+        Assert.Equal(1000, World.Saved().AccountData.Money);
+        Assert.False(World.Saved().AccountData.RemoveAd);
         World.Click(TipWnd.g_Self.m_OKEvent);
 
         UnityPurchasing.PayNext();
         World.Click(shop.BuyBtnCol[1]);
         EngineLoop.Frame();
         Assert.Null(TipWnd.g_Self);
-        Assert.Equal(1000 + XmlData<uint, _SHOP_>.GetData(2).SellValue, Menus.Saved().AccountData.Money);
-        Assert.True(Menus.Saved().AccountData.RemoveAd);
+        Assert.Equal(1000 + XmlData<uint, _SHOP_>.GetData(2).SellValue, World.Saved().AccountData.Money);
+        Assert.True(World.Saved().AccountData.RemoveAd);
         EngineLoop.Run(3f);
         Assert.Equal("2200", shop.CoinText.text);
     }
@@ -56,16 +56,16 @@ public class ShopTests
         World.Click(shop.ADCoinBtn);
         EngineLoop.Frame();
         Assert.NotNull(MainScreen.g_Self.transform.Find("TipAds(Clone)"));
-        Assert.Equal(1000, Menus.Saved().AccountData.Money);
+        Assert.Equal(1000, World.Saved().AccountData.Money);
 
         Advertisement.Unavailable = ViidleAd.Unavailable = false;
         World.Click(shop.ADCoinBtn);
         EngineLoop.Run(0.1f);
-        Assert.Equal(1100, Menus.Saved().AccountData.Money);
+        Assert.Equal(1100, World.Saved().AccountData.Money);
         Assert.StartsWith("59:", shop.ADCoin.text);
 
         World.Click(shop.ADCoinBtn);
         EngineLoop.Run(0.1f);
-        Assert.Equal(1100, Menus.Saved().AccountData.Money);
+        Assert.Equal(1100, World.Saved().AccountData.Money);
     }
 }

@@ -7,7 +7,7 @@ public class ShowRoomTests
     internal static ShowRoom Open(uint id)
     {
         CharacterTests.Prefabs();
-        ShowRoom room = Menus.Fill(World.Prefab("ResGUI/SelectCharacterWnd/ShowRoom").AddComponent<ShowRoom>());
+        ShowRoom room = World.Window<ShowRoom>("ResGUI/SelectCharacterWnd/ShowRoom");
         room.TitleResources = new Sprite[4];
         room.ShareTexture.material = new Material((Shader)null);
         Menus.Start(GameMainObj.Mode.PlayWnd);
@@ -44,7 +44,7 @@ public class ShowRoomTests
         room.InputField.onEndEdit.Invoke("Momo");
         room.InputField.onEndEdit.Invoke("");
         Assert.Equal("Momo", room.CharacterName.text);
-        Assert.Equal("Momo", Menus.Saved().CharacterCol.Col[1].CharacterName);
+        Assert.Equal("Momo", World.Saved().CharacterCol.Col[1].CharacterName);
 
         Animator model = room.BodyTransform.GetComponentInChildren<Animator>();
         World.Click(room.ActionShow);

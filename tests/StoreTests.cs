@@ -17,7 +17,7 @@ public class StoreTests
         UnityPurchasing.Own("coin500");
         Menus.Start(GameMainObj.Mode.PlayWnd);
 
-        ClientPlayerDataCache saved = Menus.Saved();
+        ClientPlayerDataCache saved = World.Saved();
         Assert.Equal(3, saved.CharacterCol.Col.Count);
         Assert.True(saved.CharacterCol.Col[7].IsNew);
         Assert.Equal("Rex", saved.CharacterCol.Col[8].CharacterName);
@@ -35,11 +35,11 @@ public class StoreTests
 
         CharacterTests.Press(7);
         Assert.Contains(AndroidJavaObject.Calls, c => c.Key == "com.ronhan.goopay.Goopay.toGoopay" && (string)c.Value[2] == "cutieanimal7");
-        Assert.False(Menus.Saved().CharacterCol.HasData(7));
+        Assert.False(World.Saved().CharacterCol.HasData(7));
 
         com.ronhan.goopay.Goopay.PayNext();
         CharacterTests.Press(7);
-        Assert.True(Menus.Saved().CharacterCol.HasData(7));
-        Assert.True(Menus.Saved().AccountData.RemoveAd);
+        Assert.True(World.Saved().CharacterCol.HasData(7));
+        Assert.True(World.Saved().AccountData.RemoveAd);
     }
 }

@@ -53,6 +53,34 @@ public static class World
         return root;
     }
 
+    /// <summary>A window's prefab at path: its component on the root, built by Fill.</summary>
+    public static T Window<T>(string path) where T : Component
+    {
+        return Fill(Prefab(path).AddComponent<T>());
+    }
+
+    /// <summary>Gives each unset public field of c that holds an engine object a child of its own, and
+    /// each unset array none, as the editor's prefab would.</summary>
+    public static T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            Type t = f.FieldType;
+            if (f.GetValue(c) != null) continue;
+            if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+            if (t.Assembly != typeof(GameObject).Assembly) continue;
+            if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+            else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(t));
+        }
+        return c;
+    }
+
+    /// <summary>The player's data as kept in the save.</summary>
+    public static ClientPlayerDataCache Saved()
+    {
+        return Newtonsoft.Json.JsonConvert.DeserializeObject<ClientPlayerDataCache>(PlayerPrefs.GetString(GData.SaveKey));
+    }
+
     /// <summary>A child object of parent holding a component T.</summary>
     public static T Child<T>(GameObject parent, string name) where T : Component
     {
