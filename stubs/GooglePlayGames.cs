@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum UIStatus { Valid = 1, InternalError = -2, NotAuthorized = -3 }
+    public enum UIStatus { Valid = 1, NotAuthorized = -3 }
 
     public class PlayGamesClientConfiguration
     {

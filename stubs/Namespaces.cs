@@ -14,8 +14,8 @@ namespace GooglePlayGames.Native.PInvoke
 }
 namespace GooglePlayGames.BasicApi
 {
-    public enum CommonStatusCodes { Success = 0 }
-    public enum ResponseStatus { Success = 1 }
+    public enum CommonStatusCodes { }
+    public enum ResponseStatus { }
     public class PlayerStats { }
 }
 namespace GooglePlayGames.BasicApi.Events

@@ -16,7 +16,7 @@ public class PickupTests
         for (float end = Time.time + seconds; Time.time < end; EngineLoop.Frame())
         {
             Vector3 at = PlayWnd.g_Self.PlayCamera.transform.localPosition;
-            high = Mathf.Max(high, Mathf.Max(at.x, Mathf.Max(at.y, at.z)));
+            high = System.Math.Max(high, System.Math.Max(at.x, System.Math.Max(at.y, at.z)));
         }
         return high;
     }
@@ -88,7 +88,7 @@ public class PickupTests
         Play.Hit(walls[1]);
         Play.Hit(walls[2]);
         float distance = play.Distance;
-        high = Mathf.Max(high, Shake(2f));
+        high = System.Math.Max(high, Shake(2f));
 
         Assert.Equal(4, Snake.SnakeCount);
         Assert.Equal(980, Coins);

@@ -85,38 +85,31 @@ namespace UnityEngine
     {
         Dictionary<string, object> m_Values = new Dictionary<string, object>();
         public Texture mainTexture;
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1, 1);
         public Material(Material source) { mainTexture = source.mainTexture; color = source.color; m_Values = new Dictionary<string, object>(source.m_Values); }
         public Material(Shader shader) { }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public float GetFloat(string name) { return m_Values.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void SetTexture(string name, Texture value) { m_Values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { m_Values[name + "_ST"] = value; }
-        public Vector2 GetTextureOffset(string name) { return m_Values.TryGetValue(name + "_ST", out object v) ? (Vector2)v : Vector2.zero; }
-        public Texture GetTexture(string name) { return m_Values.TryGetValue(name, out object v) ? (Texture)v : null; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial { get { return material; } set { material = value; } }
     }
-    public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer { }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play(bool withChildren = true) { isPlaying = true; }
-        public void Stop(bool withChildren = true) { isPlaying = false; }
+        public void Play(bool withChildren) { }
+        public void Stop(bool withChildren) { }
     }
 
     public class Camera : Behaviour
     {
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public float orthographicSize = 5f;
-        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         // No projection is rebuilt: screen and world points are the same.
         public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
@@ -124,7 +117,7 @@ namespace UnityEngine
 
     public class Light : Behaviour
     {
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1, 1);
         public float intensity = 1f;
     }
 
@@ -134,29 +127,19 @@ namespace UnityEngine
     {
         Dictionary<string, object> m_Values = new Dictionary<string, object>();
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
-        /// <summary>The state last asked for with Play.</summary>
-        public string playingState { get; private set; }
 
         public static int StringToHash(string name) { return name.GetHashCode(); }
         public void SetBool(string name, bool value) { m_Values[name] = value; }
         public bool GetBool(string name) { return m_Values.TryGetValue(name, out object v) && (bool)v; }
         public void SetInteger(string name, int value) { m_Values[name] = value; }
         public int GetInteger(string name) { return m_Values.TryGetValue(name, out object v) ? (int)v : 0; }
-        public void SetTrigger(string name) { m_Values[name] = true; }
-        public void Play(string stateName) { playingState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { playingState = stateName; }
-        public void Play(int stateNameHash) { playingState = stateNameHash.ToString(); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { playingState = stateNameHash.ToString(); }
+        public void Play(string stateName) { }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { }
     }
 
-    public class Animation : Behaviour
-    {
-        public bool Play() { return true; }
-        public bool Play(string animation) { return true; }
-    }
+    public class Animation : Behaviour { }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -168,7 +151,6 @@ namespace UnityEngine
         public readonly List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(new KeyValuePair<AudioClip, float>(clip, volumeScale)); }
     }
 
@@ -180,7 +162,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
     }
 
     [Flags]
@@ -190,7 +171,6 @@ namespace UnityEngine
     {
         public RigidbodyConstraints constraints;
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     // An asset bundle is what a server would send; none is served here, so none is ever made.

@@ -23,10 +23,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of deltaTime seconds.</summary>
         public static void Frame(float deltaTime = DefaultDeltaTime)
         {
-            Time.deltaTime = deltaTime * Time.timeScale;
-            Time.unscaledDeltaTime = deltaTime;
-            Time.time += Time.deltaTime;
-            Time.unscaledTime += deltaTime;
+            Time.deltaTime = deltaTime;
+            Time.time += deltaTime;
             Time.realtimeSinceStartup += deltaTime;
             Time.frameCount++;
 
@@ -74,8 +72,7 @@ namespace UnityEngine
             s_Objects.Clear();
             s_Coroutines.Clear();
             s_Pending.Clear();
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
-            Time.timeScale = 1;
+            Time.time = Time.deltaTime = Time.realtimeSinceStartup = 0;
             Time.frameCount = 0;
             PlayerPrefs.DeleteAll();
             Resources.Clear();
@@ -228,11 +225,8 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedTime { get { return time; } }
-        public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
 }

@@ -11,14 +11,13 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position, delta;
         public int pointerId;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public class AxisEventData : BaseEventData
     {
-        public Vector2 moveVector;
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         internal bool m_Destroyed;
         public string name { get; set; } = string.Empty;
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -37,41 +36,21 @@ namespace UnityEngine
             EngineLoop.s_Pending.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in EngineLoop.s_Objects.ToArray())
-                if (go.activeInHierarchy && !go.IsAsset)
-                    foreach (Component c in go.m_Components)
-                        if (c is T found) return found;
-            return null;
-        }
 
         public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
         public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
-            return Clone(original, parent, null);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            Object obj = Clone(original, parent, t => { t.position = position; t.rotation = rotation; });
-            return obj;
+            return Clone(original, parent);
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         // Copies the object, or the whole GameObject with its children and components; references
         // inside the copied hierarchy point at the copies, as Unity's Instantiate does.
-        static Object Clone(Object original, Transform parent, Action<Transform> place)
+        static Object Clone(Object original, Transform parent)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -91,7 +70,6 @@ namespace UnityEngine
                 if (pair.Value is GameObject go)
                     EngineLoop.s_Objects.Add(go);
             root.transform.SetParent(parent, false);
-            if (place != null) place(root.transform);
             root.AwakeTree();
             return map[original];
         }
@@ -171,8 +149,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
     public class GameObject : Object
     {
         internal List<Component> m_Components = new List<Component>();
@@ -185,10 +161,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
@@ -205,7 +177,6 @@ namespace UnityEngine
         {
             get { return m_ActiveSelf && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
         }
-        public bool isStatic { get; set; }
 
         // An object registered with Resources (a prefab) is not in the scene: no Awake or Update.
         internal bool IsAsset
@@ -294,23 +265,6 @@ namespace UnityEngine
             foreach (Transform child in m_Transform.m_Children)
                 child.gameObject.Collect(list, includeInactive);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.s_Objects)
-                if (go.name == name && go.activeInHierarchy && !go.IsAsset) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -328,14 +282,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
     }
 
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -361,13 +312,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in EngineLoop.s_Coroutines)
-                if (c.m_Owner == this) c.m_Done = true;
-        }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -377,7 +321,6 @@ namespace UnityEngine
         internal Vector3 m_LocalPosition = Vector3.zero, m_LocalEuler = Vector3.zero, m_LocalScale = Vector3.one;
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
@@ -392,23 +335,7 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
             gameObject.AwakeTree();
         }
-        public void SetAsLastSibling()
-        {
-            if (m_Parent == null) return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Add(this);
-        }
-        public void SetAsFirstSibling()
-        {
-            if (m_Parent == null) return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Insert(0, this);
-        }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray()) child.SetParent(null);
-        }
+
 
         // Path of child names, "a/b".
         public Transform Find(string n)
@@ -428,39 +355,26 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get { return m_LocalEuler; } set { m_LocalEuler = Quaternion.Normalize(value); } }
-        public Quaternion localRotation { get { return Quaternion.Euler(m_LocalEuler); } set { m_LocalEuler = value.eulerAngles; } }
-        public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
+        internal Vector3 LossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.LossyScale, m_LocalScale); } }
 
-        // World values add up the parents' positions, scales and angles; rotation does not turn
-        // the child's offset.
+        // The world position adds up the parents' positions and scales; rotation does not turn the
+        // child's offset.
         public Vector3 position
         {
-            get { return m_Parent == null ? m_LocalPosition : m_Parent.position + Vector3.Scale(m_Parent.lossyScale, m_LocalPosition); }
+            get { return m_Parent == null ? m_LocalPosition : m_Parent.position + Vector3.Scale(m_Parent.LossyScale, m_LocalPosition); }
             set
             {
                 if (m_Parent == null) { m_LocalPosition = value; return; }
-                Vector3 s = m_Parent.lossyScale;
+                Vector3 s = m_Parent.LossyScale;
                 Vector3 d = value - m_Parent.position;
                 m_LocalPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
-        public Vector3 eulerAngles
-        {
-            get { return m_Parent == null ? m_LocalEuler : Quaternion.Normalize(m_Parent.eulerAngles + m_LocalEuler); }
-            set { localEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
-        }
-        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-
-        public void Translate(Vector3 translation) { localPosition += translation; }
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }

@@ -10,9 +10,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
-        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] data) { bytes = data; text = System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
+        public TextAsset(string text) { this.text = text.TrimStart('\uFEFF'); }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -51,7 +49,7 @@ namespace UnityEngine
             if (Directory.Exists(dir))
                 foreach (string f in Directory.GetFiles(dir, file + ".*"))
                     if (Path.GetFileNameWithoutExtension(f) == file)
-                        return new TextAsset(File.ReadAllBytes(f)) { name = file };
+                        return new TextAsset(File.ReadAllText(f)) { name = file };
             Debug.LogWarning("Resources: nothing at " + path);
             return null;
         }
@@ -60,7 +58,6 @@ namespace UnityEngine
             Object obj = Load(path);
             return obj != null && type.IsInstanceOfType(obj) ? obj : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static ResourceRequest LoadAsync(string path)
         {
@@ -76,14 +73,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void DeleteAll() { s_Values.Clear(); }
-        public static void Save() { }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -106,8 +98,6 @@ namespace UnityEngine
 
     public enum SystemLanguage { Chinese, English, French, German, Japanese, Korean, ChineseSimplified, ChineseTraditional, Unknown }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -118,7 +108,6 @@ namespace UnityEngine
         public static bool runInBackground;
         /// <summary>The device's language; a setting of this stand-in (English unless changed).</summary>
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "persistentData")).FullName;
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
@@ -127,7 +116,7 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
     }
 
     public enum KeyCode { None, K, L, S, LeftArrow, RightArrow, UpArrow, DownArrow }
@@ -143,7 +132,6 @@ namespace UnityEngine
     public class Gyroscope
     {
         public bool enabled;
-        public Quaternion attitude { get { return Quaternion.identity; } }
         public Vector3 gravity { get { return Vector3.zero; } }
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
     {
         List<Action<T0>> m_Listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) { m_Listeners.Add(call); }
-        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke(T0 arg) { foreach (Action<T0> call in m_Listeners.ToArray()) call(arg); }
     }
 }
@@ -18,9 +17,8 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1, 1);
         public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
@@ -36,7 +34,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
         public void SetNativeSize()
         {
             if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
@@ -58,7 +55,6 @@ namespace UnityEngine.UI
         string m_Text = string.Empty;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -72,25 +68,19 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 
     public class ScrollRect : Behaviour
     {
         public class ScrollRectEvent : Events.UnityEvent<Vector2> { }
-        public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
     }
 
     public class GridLayoutGroup : Behaviour
     {
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
         public void SetLayoutVertical() { }
     }
 
-    public class CanvasScaler : Behaviour
-    {
-        public float matchWidthOrHeight;
-    }
+    public class CanvasScaler : Behaviour { }
 }
