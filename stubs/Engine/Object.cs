@@ -13,10 +13,9 @@ namespace UnityEngine
         internal bool m_Destroyed;
         public string name { get; set; } = string.Empty;
 
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
-        public override int GetHashCode() { return GetInstanceID(); }
+        public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
         // A destroyed object compares equal to null and tests false, as in Unity.
         public static bool operator ==(Object a, Object b)
@@ -36,7 +35,6 @@ namespace UnityEngine
             EngineLoop.s_Pending.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
-
 
         public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
         public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
@@ -80,7 +78,6 @@ namespace UnityEngine
             if (source.transform is RectTransform) go.UseRectTransform();
             go.m_ActiveSelf = source.m_ActiveSelf;
             go.tag = source.tag;
-            go.layer = source.layer;
             map[source] = go;
             foreach (Component c in source.m_Components)
             {
@@ -119,7 +116,6 @@ namespace UnityEngine
                 b.m_LocalEuler = a.m_LocalEuler;
                 b.m_LocalScale = a.m_LocalScale;
             }
-            if (from is Behaviour ba) ((Behaviour)to).enabled = ba.enabled;
         }
 
         static bool Serializable(Type t)
@@ -157,7 +153,6 @@ namespace UnityEngine
         Transform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
