@@ -18,9 +18,9 @@ public static class Menu
     public static GameObject Scene()
     {
         World.Fresh();
-        GameObject root = new GameObject("GameMainObj");
-        root.AddComponent<GameMainObj>().enabled = false;
-        World.Child<AudioSource>(root, "AudioManager").gameObject.AddComponent<AudioManager>();
+        GameMainObj main = World.SceneRoot();
+        main.enabled = false;
+        GameObject root = main.gameObject;
         GameObject screen = World.Prefab("ResGUI/MainScreen/MainScreen");
         screen.AddComponent<MainScreen>().Animator = screen.AddComponent<Animator>();
         MainScreen.Create(root.transform, "ResGUI/MainScreen/MainScreen").ObjShow(true);

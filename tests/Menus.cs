@@ -29,10 +29,7 @@ public static class Menus
         for (int id = 1; id <= 8; id++)
             World.Child<Animator>(World.Prefab("Character/" + id + "/body"), "Model");
 
-        GameObject root = new GameObject("GameMainObj");
-        root.AddComponent<AudioSource>();
-        root.AddComponent<AudioManager>();
-        root.AddComponent<GameMainObj>().WndMode = mode;
+        World.SceneRoot().WndMode = mode;
         EngineLoop.Run(4.5f);
     }
 

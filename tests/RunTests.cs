@@ -75,10 +75,7 @@ public static class Play
     /// <summary>The scene root starts the game, up to the main menu.</summary>
     public static void Open()
     {
-        GameObject root = new GameObject("GameMainObj");
-        root.AddComponent<AudioSource>();
-        root.AddComponent<AudioManager>();
-        root.AddComponent<GameMainObj>();
+        World.SceneRoot();
         Assert.True(Until(() => MainWnd.g_Self != null));
     }
 

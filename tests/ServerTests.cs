@@ -157,10 +157,7 @@ public class ServerTests : IDisposable
         for (int i = 0; i < 4; i++)
             main.LangBtnCol[i] = World.Child(main.gameObject, "Lang" + i);
 
-        GameObject root = new GameObject("GameMainObj");
-        root.AddComponent<AudioSource>();
-        root.AddComponent<AudioManager>();
-        root.AddComponent<GameMainObj>().UseServer = true;
+        World.SceneRoot().UseServer = true;
         EngineLoop.Run(1.5f);
 
         XmlData<uint, _CONNECTION_>.GetData(1).Port = Server.Port;

@@ -26,10 +26,7 @@ public class StartUpTests
         Splash splash = World.Prefab("ResGUI/UI/Splash").AddComponent<Splash>();
         splash.SplashCol = new Texture2D[0];
         splash.SplashImage = World.Child<Image>(splash.gameObject, "Image");
-        GameObject root = new GameObject("GameMainObj");
-        root.AddComponent<GameMainObj>();
-        AudioSource audio = World.Child<AudioSource>(root, "AudioManager");
-        audio.gameObject.AddComponent<AudioManager>();
+        AudioSource audio = World.SceneRoot().GetComponent<AudioSource>();
 
         EngineLoop.Run(1.2f);
 

@@ -53,6 +53,16 @@ public static class World
         return root;
     }
 
+    /// <summary>The scene's root as the scene holds it: the sound, then GameMainObj, whose start-up
+    /// runs from the next frame.</summary>
+    public static GameMainObj SceneRoot()
+    {
+        GameObject root = new GameObject("GameMainObj");
+        root.AddComponent<AudioSource>();
+        root.AddComponent<AudioManager>();
+        return root.AddComponent<GameMainObj>();
+    }
+
     /// <summary>A window's prefab at path: its component on the root, built by Fill.</summary>
     public static T Window<T>(string path) where T : Component
     {

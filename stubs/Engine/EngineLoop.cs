@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static List<KeyValuePair<Object, float>> s_Pending = new List<KeyValuePair<Object, float>>();
         internal static long s_Phase;
-        static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Runs one frame of deltaTime seconds.</summary>
         public static void Frame(float deltaTime = DefaultDeltaTime)
@@ -122,7 +122,7 @@ namespace UnityEngine
         // Calls a message method (Awake, Start, Update, ...) declared on the script or a base class.
         internal static object Call(MonoBehaviour mb, string method)
         {
-            string key = mb.GetType().FullName + "." + method;
+            (Type, string) key = (mb.GetType(), method);
             if (!s_Methods.TryGetValue(key, out MethodInfo info))
             {
                 for (Type t = mb.GetType(); t != typeof(MonoBehaviour) && info == null; t = t.BaseType)
