@@ -41,12 +41,13 @@ public static class BTUITools {
 				AdvertisementManager.ShowRewardAd((isDisplay,isSuccess) => {
 					IsClickAD = false;
 					cm.Finish(()=>{
-						AudioListener.volume = 0.75f;
+						MainWnd.UpdateSound();
 						if (isDisplay) {
 							if(isSuccess){
 								// The cooldown restarts only when the ad was both shown and
 								// completed. Calling UpdateADCoin again then switches the button
 								// into countdown mode.
+								account = GData.g_PlayerData.GetAccount ();
 								account.LastADCoinTime = GData.g_PlayerData.GetTime().Ticks;
 								GData.g_PlayerData.UpdateData(account);
 								if(CallBack != null ){ CallBack(); }

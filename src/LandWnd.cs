@@ -360,7 +360,7 @@ public class LandWnd : GeneralWnd<LandWnd>
                 IsClickAD = false;
                 cm.Finish(delegate ()
                 {
-                    AudioListener.volume = 0.75f;
+                    MainWnd.UpdateSound();
                     if (isDisplay)
                     {
                         if (isSuccess)

@@ -313,7 +313,7 @@ public class ResultPage : GeneralWnd<ResultPage>
                 {
                     // The same scene change as the no-ad path, run once the ad callback reports
                     // back.
-                    cm.Finish(() => { AudioListener.volume = 0.75f; ResultPage.DestroyWnd(); MainScreen.ChangeWnd(() =>
+                    cm.Finish(() => { MainWnd.UpdateSound(); ResultPage.DestroyWnd(); MainScreen.ChangeWnd(() =>
                     {
                         MainWnd.Create(MainScreen.g_Self.transform, "ResGUI/MainWnd/MainWnd");
                         MainWnd.g_Self.ObjShow(true);

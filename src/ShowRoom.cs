@@ -79,7 +79,7 @@ public class ShowRoom : GeneralWnd<ShowRoom>
         InputField.onEndEdit = new InputField.SubmitEvent();
         InputField.onEndEdit.AddListener((string msg) =>
         {
-            if (string.IsNullOrEmpty(msg)) return;
+            if (string.IsNullOrEmpty(msg)) { UpdateCharacterName(); return; }
             BT.Network.Protocols.CharacterData CharacterData = GData.g_PlayerData.CharacterCol.GetData(CharacterXml.id);
             CharacterData.CharacterName = msg;
             GData.g_PlayerData.CharacterCol.UpdateData(CharacterData);

@@ -58,14 +58,22 @@ public class ShopTests
         Assert.NotNull(MainScreen.g_Self.transform.Find("TipAds(Clone)"));
         Assert.Equal(1000, World.Saved().AccountData.Money);
 
+        // A pack bought while the window is open stays after the ad; sound switched off stays off.
+        UnityPurchasing.PayNext();
+        World.Click(shop.BuyBtnCol[1]);
+        EngineLoop.Frame();
+        int paid = 1000 + XmlData<uint, _SHOP_>.GetData(2).SellValue;
+        PlayerPrefs.SetInt("IsOpen", 1);
         Advertisement.Unavailable = ViidleAd.Unavailable = false;
         World.Click(shop.ADCoinBtn);
         EngineLoop.Run(0.1f);
-        Assert.Equal(1100, World.Saved().AccountData.Money);
+        Assert.Equal(paid + 100, World.Saved().AccountData.Money);
+        Assert.True(World.Saved().AccountData.RemoveAd);
+        Assert.Equal(0f, AudioListener.volume);
         Assert.StartsWith("59:", shop.ADCoin.text);
 
         World.Click(shop.ADCoinBtn);
         EngineLoop.Run(0.1f);
-        Assert.Equal(1100, World.Saved().AccountData.Money);
+        Assert.Equal(paid + 100, World.Saved().AccountData.Money);
     }
 }

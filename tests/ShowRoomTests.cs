@@ -42,6 +42,7 @@ public class ShowRoomTests
         ShowRoom room = Open(1);
         room.InputField.text = "Momo";
         room.InputField.onEndEdit.Invoke("Momo");
+        room.InputField.text = "";
         room.InputField.onEndEdit.Invoke("");
         Assert.Equal("Momo", room.CharacterName.text);
         Assert.Equal("Momo", World.Saved().CharacterCol.Col[1].CharacterName);
