@@ -51,8 +51,8 @@ public class BalanceProtocolEvent : ProtocolReceived
                                             {
                                                 ((DEFINE.RESULT)(int)protocolData.uResult).SendNote();
 
-                                                // 重設玩家資料快取
-                                                GData.ReIniPlayerDataCache();
+                                                // 重設玩家資料快取，如啟動時從存檔讀回
+                                                GData.Ini();
                                                 // 銷毀場景上，所有的視窗
                                                 MainScreen.CloseWnd();
                                                 GeneralWnd<NetWorkTask>.g_Self.DisConnect();

@@ -18,6 +18,7 @@ public class NetWorkTask : GeneralWnd<NetWorkTask>
     protected override void Ini()
     {
         base.Ini();
+        SetMainServerPacketReceived(MainProtocolEvent.m_Event);
     }
 
     /// <summary>
@@ -40,16 +41,14 @@ public class NetWorkTask : GeneralWnd<NetWorkTask>
     }
 
     /// <summary>
-    /// Call once per session: every call adds another set of handlers to the shared
-    /// MainProtocolEvent.
+    /// Each login window calls this; the handlers of the shared MainProtocolEvent are added once,
+    /// in Ini.
     /// </summary>
     public void ConnectToServer(string pIP, int nPort)
     {
         m_ConnectObj = new TcpSocketClient(pIP, nPort);
 
         UnityEngine.Debug.Log("建立與MainServer的連線");
-
-        SetMainServerPacketReceived(MainProtocolEvent.m_Event);
 
         ProtocolComplete ProtocolComplete = new ProtocolComplete();
 

@@ -74,7 +74,7 @@ public class ServerTests : IDisposable
     }
 
     [Fact]
-    public void NoticesAreTakenAndADisconnectReturnsToAFreshLoginWindow()
+    public void NoticesAreTakenAndADisconnectReturnsToAFreshLoginWindowThatLogsInAgain()
     {
         World.Fresh();
         LoginWnd login = Boot();
@@ -86,6 +86,9 @@ public class ServerTests : IDisposable
 
         Submit(login, false, "ann", "pw1", null);
         Until(() => MainWnd.g_Self != null);
+        DB_ACCOUNT_DATA account = GData.g_PlayerData.GetAccount();
+        account.Money = 4321;
+        GData.g_PlayerData.UpdateData(account);
         Server.Push(new Reset() { GetOrSetResetType = DEFINE.SERVER_VALUE_TYPE.RESET_WEEK });
         Until(() => Log.Contains("Client : 現在進行每周重置"));
         Server.Push(new B2C_DisconnectClient());
@@ -97,7 +100,14 @@ public class ServerTests : IDisposable
         Assert.Equal("ann", fresh.AccountInput.text);
         Assert.Equal(string.Empty, fresh.Msg.text);
         Assert.Null(MainWnd.g_Self);
-        Assert.Null(GData.g_PlayerData.GetAccount());
+
+        Submit(fresh, false, "ann", "pw1", null);
+        Until(() => MainWnd.g_Self != null && MainWnd.g_Self.gameObject.activeSelf);
+        EngineLoop.Run(0.5f);
+        Thread.Sleep(50);
+        Assert.Equal("4321", MainWnd.g_Self.CoinNumText.text);
+        // One balance link for each login: the main server's reply was handled once.
+        Assert.Single(Log, line => line == "Balance DisConnect!");
     }
 
     [Fact]
