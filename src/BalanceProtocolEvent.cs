@@ -5,6 +5,7 @@ using BT.Network.ProBase;
 using BT.Util;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 /// <summary>
 /// 協議事件 類別 幫助客戶端#更便易閱讀
@@ -12,7 +13,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BalanceProtocolEvent : ProtocolReceived
 {
-    Queue<Action> AsyncAction = new Queue<Action>();
+    ConcurrentQueue<Action> AsyncAction = new ConcurrentQueue<Action>();
     /// <summary>
     /// Private constructor, so handlers are registered exactly once when the static m_Event is
     /// created.
@@ -104,9 +105,10 @@ public class BalanceProtocolEvent : ProtocolReceived
     /// </summary>
     public void CallInMainThread()
     {
-        if (AsyncAction.Count > 0)
+        Action aAction;
+        if (AsyncAction.TryDequeue(out aAction))
         {
-            AsyncAction.Dequeue()();
+            aAction();
         }
     }
 

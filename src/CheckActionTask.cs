@@ -34,7 +34,7 @@ public static class CheckActionTask
 
         if (protocol.CreateAccount)
         {
-            if(GameDataReader.FuncClass.IsSpecialWord(protocol.NickName))
+            if(GameDataReader.FuncClass.IsSpecialWord(protocol.NickName) || IsTooLong(protocol.NickName))
             {
                 if (string.IsNullOrEmpty(protocol.NickName))
                 {

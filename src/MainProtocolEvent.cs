@@ -5,6 +5,7 @@ using BT.Network.ProBase;
 using BT.Util;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 /// <summary>
 /// 協議事件 類別 幫助客戶端#更便易閱讀
@@ -20,7 +21,7 @@ public class MainProtocolEvent : ProtocolReceived
     /// Received messages are queued here and dispatched only from CallInMainThread, not on the
     /// socket's receiving thread.
     /// </summary>
-    Queue<Action> AsyncAction = new Queue<Action>();
+    ConcurrentQueue<Action> AsyncAction = new ConcurrentQueue<Action>();
     MainProtocolEvent()
     {
 
@@ -31,9 +32,10 @@ public class MainProtocolEvent : ProtocolReceived
     /// </summary>
     public void CallInMainThread()
     {
-        if (AsyncAction.Count > 0)
+        Action aAction;
+        if (AsyncAction.TryDequeue(out aAction))
         {
-            AsyncAction.Dequeue()();
+            aAction();
         }
     }
 

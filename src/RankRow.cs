@@ -23,6 +23,6 @@ public class RankRow : GeneralObj
 
         Number.text = "No." + No;
         NickName.text = Data.NickName;
-        GamePoint.text = string.Format(CultureInfo.InvariantCulture, "{0:0,0}", Data.GamePoint);
+        GamePoint.text = string.Format(CultureInfo.InvariantCulture, "{0:#,0}", Data.GamePoint);
     }
 }

@@ -68,7 +68,7 @@ public class RankWnd : GeneralWnd<RankWnd>
             }
 
             Number.text = GameDataReader._STRINGDATA_.GetString(1021);
-            GamePoint.text = string.Format(CultureInfo.InvariantCulture, "{0:0,0}", GData.g_PlayerData.GetAccount().GamePoint);
+            GamePoint.text = string.Format(CultureInfo.InvariantCulture, "{0:#,0}", GData.g_PlayerData.GetAccount().GamePoint);
 
             StartCoroutine(CreateRankRows());
         }

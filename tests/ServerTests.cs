@@ -57,6 +57,7 @@ public class ServerTests : IDisposable
     [InlineData(true, "ann", "pw1", "Ann", 10100)]       // account taken
     [InlineData(true, "bob", "pw1", "", 10102)]          // empty nickname
     [InlineData(true, "bob", "pw1", "B b", 10100)]       // nickname: letters and digits only
+    [InlineData(true, "bob", "pw1", "Bob123456", 10101)] // nickname: at most 8
     public void EachRuleStopsTheLoginWithItsMessage(bool signUp, string account, string password, string nickName, uint message)
     {
         World.Fresh();

@@ -36,7 +36,7 @@ public static class World
         foreach (FieldInfo f in typeof(BT.Network.ProtocolReceived).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
             f.SetValue(MainProtocolEvent.m_Event, null);
         foreach (object e in new object[] { MainProtocolEvent.m_Event, BalanceProtocolEvent.m_Event })
-            ((Queue<Action>)e.GetType().GetField("AsyncAction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e)).Clear();
+            ((System.Collections.Concurrent.ConcurrentQueue<Action>)e.GetType().GetField("AsyncAction", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e)).Clear();
         typeof(NetWorkTask).GetProperty("m_ConnectObj").SetValue(null, null);
     }
 
