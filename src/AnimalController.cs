@@ -117,11 +117,11 @@ public class AnimalController : GeneralObj {
 		DefaultScale = transform.localScale;
 		// 創造角色
 		ChangeCharacter();
-		// Waits until the model is loaded, or until no character is free, before the action list
-		// starts.
+		// Waits until the model is loaded before the action list starts; with no character free it
+		// never starts.
 		while (!IsLoadFinish) {
 			if (IsDisable) {
-				break;
+				yield break;
 			}
 			yield return new WaitForEndOfFrame ();
 		}

@@ -17,8 +17,8 @@ public class AnimatedMaterial : MonoBehaviour
 
     void Update()
     {
-        // Offset grows per frame, not per second, so scroll speed follows the frame rate.
-        Offset += OffsetAmount;
+        // OffsetAmount is the scroll per second.
+        Offset += OffsetAmount * Time.deltaTime;
 
         MaterialToAnimate.material.SetTextureOffset("_MainTex", new Vector2(-Offset, 0));
 

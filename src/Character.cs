@@ -103,7 +103,8 @@ public class Character : GeneralObj {
             GData.g_PlayerData.CharacterCol.UpdateData(author, usingLock);
 
 
-            UsingCharacter.SetData(UsingCharacter.CharacterXml);
+            // The row in use may be gone with a closed window; the new window's row reads the data.
+            if (UsingCharacter) UsingCharacter.SetData(UsingCharacter.CharacterXml);
             //打開自己此角色的Editbtn
             this.SetData(this.CharacterXml);
 

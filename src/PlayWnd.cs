@@ -936,11 +936,10 @@ public class PlayWnd : GeneralWnd<PlayWnd>
     /// <param name="Y">放置高度</param>
     private void CreateRow(float Y)
     {
+        // A destroyed window compares equal to false: no row is made after teardown.
+        if (this == false) return;
         ///建立父物件
         var pRowTransform = new GameObject().transform;
-        // A destroyed window compares equal to false. The row is built before this check, so rows
-        // made after teardown are dropped before they are parented.
-        if (this == false) return;
 
         pRowTransform.SetParent(FloorTransform);
         pRowTransform.localPosition = new Vector3(0, Y, 0);

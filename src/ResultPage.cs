@@ -379,9 +379,8 @@ public class ResultPage : GeneralWnd<ResultPage>
         Bar.sizeDelta = new Vector2(TalvoviaTool.Lerp(0, 1310, (float)OldRP / (float)range), Bar.sizeDelta.y);
 
         // Step is one hundredth of the gap between this target and the previous one; example:
-        // targets 1000 and 3000 give a step of 20. A gap under 100 gives 0, and then only the
-        // clamp below reaches the target.
-        int delta = (int)((GeneralWnd<ParameterManager>.g_Self.RPRank[Target.Key] - PreRank) / 100.0f);
+        // targets 1000 and 3000 give a step of 20. A gap under 100 steps by 1.
+        int delta = System.Math.Max(1, (int)((GeneralWnd<ParameterManager>.g_Self.RPRank[Target.Key] - PreRank) / 100.0f));
 
         while (true)
         {

@@ -19,6 +19,7 @@ public class SelectCharacterWnd : GeneralWnd<SelectCharacterWnd> {
 
     public void UpdateCoinText() {
         //設定可視方式
+        Scroll.onValueChanged.RemoveAllListeners();
         Scroll.onValueChanged.AddListener((v2) => {
             if (OnScrollValueChange != null)
                 OnScrollValueChange();

@@ -139,8 +139,10 @@ public class SnakeEventManager : ColliderManager
                         ShieldEvent();
                         break;
                     case EventTypeEnum.DoublePoint:
-                        // Touching this item with too little money does nothing at all, not even
-                        // the sound.
+                        // Touching this item while double points are on, or with too little money,
+                        // does nothing at all, not even the sound.
+                        if (IsDoublePoint)
+                            return;
                         if (IsEnoughMoney() == false)
                             return;
                         GeneralWnd<AudioManager>.g_Self.PlaySound("PickBody");
@@ -327,7 +329,7 @@ public class SnakeEventManager : ColliderManager
         {
             // The object may already be destroyed by the time the flight ends, so this is checked
             // first.
-            if (gameObject)
+            if (this)
             {
                 GameObject.Destroy(gameObject);
             }
@@ -335,7 +337,7 @@ public class SnakeEventManager : ColliderManager
               (countdown) =>
               {
                   // The same check is applied each tick before moving the transform.
-                  if (transform)
+                  if (this)
                   {
                       float t = ((float)countdown.m_lRTime / (float)PlayTime);
                       transform.localPosition = Vector3.Lerp(to, from, t);

@@ -259,7 +259,8 @@ static public class TalvoviaTool
     public static void ClearObj<T>(this List<T> target)
         where T : GeneralObj
     {
-        foreach (var obj in target)
+        // A copy is walked, since an entry may take itself out of the list as it is destroyed.
+        foreach (var obj in target.ToArray())
         {
             // Destroyed or null entries are skipped, but the list is cleared either way.
             if (obj != null && obj.gameObject != null)

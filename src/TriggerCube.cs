@@ -39,9 +39,8 @@ public class TriggerCube : MonoBehaviour
         {
             if (varParticle)
             {
-                // The argument is withChildren, so child systems also stop only when IsInverse is
-                // false.
-                varParticle.Stop(!IsInverse);
+                if (IsInverse) varParticle.Play(true);
+                else varParticle.Stop(true);
             }
             else
             {

@@ -55,7 +55,7 @@ public class ViidleAD : IAdvertisement
             }
         };
         ViidleAdInstance.VideoDisplayed = instance => { IsDisPlay = true; };
-        ViidleAdInstance.VideoClosed += instance =>
+        ViidleAdInstance.VideoClosed = instance =>
         {
             if (CallBack != null)
             {

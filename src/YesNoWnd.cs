@@ -6,6 +6,7 @@ public class YesNoWnd : GeneralWnd<YesNoWnd>
 {
     public GameObject NoBtn;
     public GameObject YesBtn;
+    public Text Msg;
 
     public static void Create(string pMessage, Action YesEvent, Action NoEvent,
         Transform Parent = null, string Path = "ResGUI/Unit/YesNoWnd")
@@ -17,6 +18,9 @@ public class YesNoWnd : GeneralWnd<YesNoWnd>
         // When no parent is given, the window goes under the GameMainObj window's transform. It is
         // placed at the local origin and shown at once.
         var aWnd = Create(Parent, Path, Vector3.zero);
+        aWnd.Msg.text = pMessage;
+        UIEventListener.Get(aWnd.YesBtn).onClick = delegate { DestroyWnd(); if (YesEvent != null) YesEvent(); };
+        UIEventListener.Get(aWnd.NoBtn).onClick = delegate { DestroyWnd(); if (NoEvent != null) NoEvent(); };
         aWnd.ObjShow(true);
     }
 

@@ -51,6 +51,17 @@ public class CharacterTests
         Assert.True(Row(2).UseTag.activeSelf);
         Assert.False(Row(1).UseTag.activeSelf);
         Assert.NotNull(PlayWnd.g_Self);
+
+        // The window made again: a character is chosen before the row in use is made again.
+        SelectCharacterWnd.DestroyWnd();
+        SelectCharacterWnd.Create(MainScreen.g_Self.transform, "ResGUI/SelectCharacterWnd/SelectCharacterWnd").ObjShow(true);
+        Assert.True(Play.Until(() => SelectCharacterWnd.g_Self.CharacterParent.Find("1") != null));
+        Assert.Null(SelectCharacterWnd.g_Self.CharacterParent.Find("2"));
+        Press(1);
+        Assert.True(World.Saved().CharacterCol.Col[1].IsUsing);
+        Assert.True(Row(1).UseTag.activeSelf);
+        Assert.True(Play.Until(() => SelectCharacterWnd.g_Self.CharacterParent.Find("2") != null));
+        Assert.False(Row(2).UseTag.activeSelf);
     }
 
     [Fact]

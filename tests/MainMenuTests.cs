@@ -155,4 +155,22 @@ public class MainMenuTests
         Assert.Equal(new Vector3(-420, -420, 0), w.LeftArea.transform.localPosition);
         Assert.Equal(0f, w.LeftBtn.transform.localEulerAngles.z);
     }
+
+    // A yes/no dialog under the scene root shows its message; each button closes it and runs its
+    // own action.
+    [Fact]
+    public void YesNoDialogRunsTheChosenAction()
+    {
+        Menu.Scene();
+        World.Window<YesNoWnd>("ResGUI/Unit/YesNoWnd");
+        string chosen = null;
+        YesNoWnd.Create("Sure?", () => chosen = "yes", () => chosen = "no");
+        Assert.Equal("Sure?", YesNoWnd.g_Self.Msg.text);
+        World.Click(YesNoWnd.g_Self.NoBtn);
+        Assert.Equal("no", chosen);
+        Assert.Null(YesNoWnd.g_Self);
+        YesNoWnd.Create("Sure?", () => chosen = "yes", () => chosen = "no");
+        World.Click(YesNoWnd.g_Self.YesBtn);
+        Assert.Equal("yes", chosen);
+    }
 }

@@ -68,6 +68,9 @@ public class PickupTests
         Play.Hit(item);
         Assert.Equal(0, Coins);
         Assert.Equal(kind == Kind.DoublePoint, play.DoublePoints.activeSelf);
+        SetCoins(50);
+        Play.Hit(item); // touched again while it is on: nothing more is paid
+        Assert.Equal(50, Coins);
         EngineLoop.Frame();
         Play.Hit(next);
         Assert.Equal(kind == Kind.DoublePoint ? 2 : 3, Snake.SnakeCount);
@@ -79,9 +82,12 @@ public class PickupTests
         Play.Build();
         Play.Open();
         PlayWnd play = Play.Run();
+        int errors = 0;
+        Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
         SnakeEventManager[] walls = Enumerable.Range(0, 4).Select(i => Play.Pickup(Kind.Wall)).ToArray();
         Play.Hit(Play.Pickup(Kind.Invincible, 1, 10));
         Play.Hit(walls[0]);
+        Object.Destroy(walls[0].gameObject); // its row is gone before the flight ends
         float high = Shake(1.2f);
         Play.Hit(Play.Pickup(Kind.Shield, 2, 10));
         EngineLoop.Frame();
@@ -96,6 +102,7 @@ public class PickupTests
         Assert.True(play.Distance > distance);
         Assert.Null(ResultPage.g_Self);
         Assert.True(high > 0); // the camera shakes both ways
+        Assert.Equal(0, errors);
 
         Play.Hit(walls[3]);
         Assert.Equal(3, Snake.SnakeCount);

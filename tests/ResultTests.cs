@@ -91,6 +91,23 @@ public class ResultTests
         Assert.False(result.GetCoinObj.activeSelf);
     }
 
+    // A target under 100 points past the last one: the bar still fills and the buttons are wired.
+    [Fact]
+    public void TheBarReachesACloseTarget()
+    {
+        Play.Build();
+        Play.Params.RPRank = new[] { 50, int.MaxValue };
+        Play.Params.RewardType = new[] { Reward.None, Reward.None };
+        Play.Params.RewardValue = new[] { 0, 0 };
+        Play.Open();
+        Play.Run();
+        EngineLoop.Run(2f);
+        Crash();
+        EngineLoop.Run(3f);
+        World.Click(ResultPage.g_Self.KeyButton);
+        Assert.Null(ResultPage.g_Self);
+    }
+
     [Theory]
     [InlineData(300, false, 1)]
     [InlineData(300, true, 0)]

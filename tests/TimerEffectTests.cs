@@ -141,6 +141,8 @@ public class TimerEffectTests
         cube.DealyTime = 0.5f;
         cube.EnableCol = new Behaviour[] { light };
         cube.ActiveObjCol = new[] { obj };
+        ParticleSystem particle = go.AddComponent<ParticleSystem>();
+        cube.EnableParticleSystemCol = new[] { particle };
         Collider snake = new GameObject("Snake").AddComponent<BoxCollider>(), rock = new GameObject("Rock").AddComponent<BoxCollider>();
         snake.tag = "Snake";
         Action<string, Collider> touch = (name, other) =>
@@ -149,6 +151,7 @@ public class TimerEffectTests
         {
             Assert.Equal(on != inverse, light.enabled);
             Assert.Equal(on != inverse, obj.activeSelf);
+            Assert.Equal(on != inverse, particle.isPlaying);
         };
         EngineLoop.Frame();
         triggered(false);

@@ -102,8 +102,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public void Play(bool withChildren) { }
-        public void Stop(bool withChildren) { }
+        public bool isPlaying { get; private set; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop(bool withChildren) { isPlaying = false; }
     }
 
     public class Camera : Behaviour

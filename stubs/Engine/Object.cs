@@ -8,6 +8,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Object
     {
         internal bool m_Destroyed;
@@ -187,6 +192,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_ActiveSelf == value) return;
             m_ActiveSelf = value;
             if (value) AwakeTree();
@@ -271,8 +277,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_GameObject;
-        public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject.transform; } }
+        public GameObject gameObject { get { if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return m_GameObject; } }
+        public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public new string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 

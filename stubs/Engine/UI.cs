@@ -9,6 +9,7 @@ namespace UnityEngine.Events
     {
         List<Action<T0>> m_Listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) { m_Listeners.Add(call); }
+        public void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke(T0 arg) { foreach (Action<T0> call in m_Listeners.ToArray()) call(arg); }
     }
 }
