@@ -179,6 +179,9 @@ public class ResourcesLoadManager : GeneralObj {
 
         --m_OnLoading;
         if (API.error != null) {
+            Action<object> failCallBack = m_APIMissions[pPath];
+            m_APIMissions.Remove(pPath);
+            if (failCallBack != null) failCallBack(null);
             yield break;
         }
         Action<object> loadCallBack = null;
@@ -204,6 +207,9 @@ public class ResourcesLoadManager : GeneralObj {
 
         --m_OnLoading;
         if (API.error != null) {
+            Action<object> failCallBack = m_APIMissions[pPath];
+            m_APIMissions.Remove(pPath);
+            if (failCallBack != null) failCallBack(null);
             yield break;
         }
         Action<object> loadCallBack = null;
@@ -237,6 +243,9 @@ public class ResourcesLoadManager : GeneralObj {
         --m_OnLoading;
         if (bundle.error != null) {
             System.Console.Write(bundle.error);
+            ResourcesLoader.delLoadCallBack failCallBack = m_LoadingMissions[pPath];
+            m_LoadingMissions.Remove(pPath);
+            if (failCallBack != null) failCallBack(null);
             yield break;
         }
 
@@ -267,6 +276,9 @@ public class ResourcesLoadManager : GeneralObj {
         }
         --m_OnLoading;
         if (bundle.error != null) {
+            ResourcesLoader.delLoadCallBack failCallBack = m_LoadingMissions[pPath];
+            m_LoadingMissions.Remove(pPath);
+            if (failCallBack != null) failCallBack(null);
             yield break;
         }
         ResourcesObj aResObj = new ResourcesObj(pPath, 0, bundle.assetBundle);

@@ -34,6 +34,9 @@ public static class ResourcesLoader
             loadCallBack(aObj);
             return;
         }
+        // Not in Resources: download its bundle, when the scene has a loader.
+        if (m_ResourcesLoadManager != null)
+            m_ResourcesLoadManager.VersionLoading(pPath, loadCallBack);
     }
     #endregion
     #region Load
@@ -59,6 +62,9 @@ public static class ResourcesLoader
             loadCallBack(aObj);
             return;
         }
+        // Not in Resources: download its bundle, when the scene has a loader.
+        if (m_ResourcesLoadManager != null)
+            m_ResourcesLoadManager.ResLoading(pPath, loadCallBack, nVer);
     }
     #endregion
 }

@@ -27,7 +27,8 @@ public class LoadingTests
     }
 
     // Text through WWW from a server on this machine: two asks for one address share one request;
-    // a failed request answers nothing. Bundles are asked for at WWW_URL under GetPackName's name.
+    // a failed request answers null, and a later ask asks again. Bundles are asked for at WWW_URL
+    // under GetPackName's name, also by Load and LoadVersion for a path Resources lacks.
     [Fact]
     public void ApiTextAndBundlesComeFromTheServer()
     {
@@ -46,7 +47,7 @@ public class LoadingTests
             {
                 HttpListenerContext c = await server.GetContextAsync();
                 lock (asked) asked.Add(c.Request.RawUrl);
-                c.Response.StatusCode = c.Request.RawUrl == "/gone" ? 404 : 200;
+                c.Response.StatusCode = c.Request.RawUrl.Contains("gone") ? 404 : 200;
                 c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("hello"));
                 c.Response.Close();
             }
@@ -56,23 +57,34 @@ public class LoadingTests
         {
             ResourcesLoadManager.WWW_URL = url + "res/";
             ResourcesLoadManager manager = new GameObject("Loader").AddComponent<ResourcesLoadManager>();
-            object a = null, b = null, gone = "none", bundle = "none";
+            object a = null, b = null, gone = "none", bundle = "none", sound = "none", version = "none", lost = "none", picture = "none";
             ResourcesLoader.API(url + "text", t => a = t);
             ResourcesLoader.API(url + "text", t => b = t);
-            ResourcesLoader.API(url + "gone", t => gone = t);
             manager.ResLoading("setting//character", o => bundle = o, 1);
-            Stopwatch clock = Stopwatch.StartNew();
-            while ((a == null || bundle != null) && clock.ElapsedMilliseconds < 10000)
+            ResourcesLoader.Load("SoundEffect/Hit", o => sound = o);
+            for (int round = 0; round < 2; round++)
             {
-                EngineLoop.Frame();
-                Thread.Sleep(5);
+                gone = version = lost = picture = "none";
+                ResourcesLoader.API(url + "gone", t => gone = t);
+                ResourcesLoader.LoadVersion("version/gone", o => version = o);
+                manager.ResLoading("gone", o => lost = o, 1);
+                manager.GetTexture2D(url + "gone.png", t => picture = t);
+                Stopwatch clock = Stopwatch.StartNew();
+                while ((a == null || System.Array.IndexOf(new[] { bundle, sound, gone, version, lost, picture }, "none") >= 0) && clock.ElapsedMilliseconds < 10000)
+                {
+                    EngineLoop.Frame();
+                    Thread.Sleep(5);
+                }
+                Assert.Equal(new object[] { null, null, null, null }, new[] { gone, version, lost, picture });
             }
             for (int i = 0; i < 20; i++) { EngineLoop.Frame(); Thread.Sleep(5); }
-            Assert.Equal(new object[] { "hello", "hello", "none", null }, new[] { a, b, gone, bundle });
+            Assert.Equal(new object[] { "hello", "hello", null, null }, new[] { a, b, bundle, sound });
             lock (asked)
             {
-                Assert.Equal(3, asked.Count);
+                Assert.Equal(11, asked.Count);
                 Assert.Contains(asked, u => u.StartsWith("/res/BT.TW.setting.character.unity3d?v="));
+                Assert.Contains(asked, u => u.StartsWith("/res/BT.TW.SoundEffect.Hit.unity3d?v="));
+                Assert.Equal(2, asked.FindAll(u => u.StartsWith("/res/BT.TW.version.gone.unity3d?v=")).Count);
             }
         }
         finally
