@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component,
 // MonoBehaviour, Transform): objects, components, hierarchy, Instantiate and Destroy.
+// A destroyed object's GameObject is refused with MissingReferenceException, as in Unity.
 // Drawing, physics and sound are not rebuilt; the frame loop is in EngineLoop.cs.
 using System;
 using System.Collections;
