@@ -83,7 +83,8 @@ public class PickupTests
         Play.Open();
         PlayWnd play = Play.Run();
         int errors = 0;
-        Application.logMessageReceived += (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
+        Application.LogCallback onLog = (text, stack, type) => errors += type == LogType.Exception ? 1 : 0;
+        Application.logMessageReceived += onLog;
         SnakeEventManager[] walls = Enumerable.Range(0, 4).Select(i => Play.Pickup(Kind.Wall)).ToArray();
         Play.Hit(Play.Pickup(Kind.Invincible, 1, 10));
         Play.Hit(walls[0]);
@@ -102,6 +103,7 @@ public class PickupTests
         Assert.True(play.Distance > distance);
         Assert.Null(ResultPage.g_Self);
         Assert.True(high > 0); // the camera shakes both ways
+        Application.logMessageReceived -= onLog;
         Assert.Equal(0, errors);
 
         Play.Hit(walls[3]);

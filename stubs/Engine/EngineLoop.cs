@@ -68,7 +68,11 @@ namespace UnityEngine
         /// <summary>A fresh world: no objects, coroutines or saved prefs, time at zero.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_Objects) go.m_Destroyed = true;
+            foreach (GameObject go in s_Objects)
+            {
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
+                go.m_Destroyed = true;
+            }
             s_Objects.Clear();
             s_Coroutines.Clear();
             s_Pending.Clear();
