@@ -20,6 +20,11 @@ namespace UnityEngine
         public string name { get; set; } = string.Empty;
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
+
+        internal void CheckAlive()
+        {
+            if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_Destroyed); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
@@ -193,7 +198,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            CheckAlive();
             if (m_ActiveSelf == value) return;
             m_ActiveSelf = value;
             if (value) AwakeTree();
@@ -278,7 +283,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_GameObject;
-        public GameObject gameObject { get { if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return m_GameObject; } }
+        public GameObject gameObject { get { CheckAlive(); return m_GameObject; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public new string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
