@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Xml;
 using BT.Network.Protocols;
 using GameDataReader;
@@ -59,8 +58,6 @@ public static class Menu
         MainWnd.Create(MainScreen.g_Self.transform, "ResGUI/MainWnd/MainWnd").ObjShow(true);
         return MainWnd.g_Self;
     }
-
-    // Each GameObject field of the window names a child of its own.
 }
 
 public class MainMenuTests

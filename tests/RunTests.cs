@@ -117,8 +117,7 @@ public static class Play
         change(account);
         GData.g_PlayerData.UpdateData(account);
     }
-
-    }
+}
 
 public class RunTests
 {

@@ -10,7 +10,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Server login and rank (jobs 15, 16): GameMainObj's start-up with UseServer on, its login, main
+/// Server login and rank: GameMainObj's start-up with UseServer on, its login, main
 /// and rank windows, and the game server stand-in started in process on 127.0.0.1.
 /// </summary>
 public class ServerTests : IDisposable

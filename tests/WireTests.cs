@@ -8,7 +8,7 @@ using BT.Network.Protocols;
 using Xunit;
 
 /// <summary>
-/// Wire (job 20): TalvoviaTool's frames, joined by ProtocolComplete as a socket delivers them in
+/// Wire: TalvoviaTool's frames, joined by ProtocolComplete as a socket delivers them in
 /// chunks, decoded by ProtocolReceived to the event of each protocol's class.
 /// </summary>
 public class WireTests
@@ -23,13 +23,13 @@ public class WireTests
         World.Fresh();
         ProtocolBase[] sent =
         {
-            new M2C_Login() { Result = 0, pIP = "127.0.0.1", nPort = 7001, lKey = long.MaxValue },
+            new M2C_Login() { Result = (uint)DEFINE.RESULT.OK, pIP = "127.0.0.1", nPort = 7001, lKey = long.MaxValue },
             new C2B_Login() { lKey = 5 },
             new B2C_ClientLogin() { LoginData = new LoginData() { Aid = 7, NickName = "熊貓", GamePoint = 1234 } },
             new Reset() { GetOrSetResetType = DEFINE.SERVER_VALUE_TYPE.RESET_MONTH },
             new GetRankData() { Aid = 7, RankData = new[] { new LoginData() { Aid = 2, NickName = "Top", GamePoint = 9000 } } },
             new MaxConnect(),
-            new B2C_DisconnectClient() { uResult = 10100 },
+            new B2C_DisconnectClient() { uResult = (uint)DEFINE.RESULT.ACCOUNTORPASSWORD_INVALID },
         };
         List<ProtocolBase> got = new List<ProtocolBase>();
         ProtocolReceived received = new ProtocolReceived();
