@@ -87,9 +87,8 @@ public class GetCoinEffect : GeneralObj
 
         yield return new WaitForSeconds(CoinStayTime);
 
-        foreach (Transform tar in CoinCol)
+        foreach (Transform Tween in CoinCol)
         {
-            Transform Tween = tar;
             float Speed = BT.Utility.GetRandomFloat(SpeedMin, SpeedMax);
 
             Vector3 from = Tween.transform.localPosition;

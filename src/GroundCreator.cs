@@ -46,23 +46,22 @@ public class GroundCreator : GeneralObj
     {
         IsCreateNext = true;
 
-        int i = 0;
+        int PoolIndex = 0;
 
         // Chooses the last pool whose threshold is below the current BlockNum. Thresholds are
         // expected in ascending order and parallel to GroupCol. At or below the first threshold,
         // pool 0 is used.
-        for (int I = 0; I < BlockNumStepCol.Length; I++)
+        for (int i = 0; i < BlockNumStepCol.Length; i++)
         {
-            if (BlockNumStepCol[I] < GeneralWnd<PlayWnd>.g_Self.BlockNum)
-                i = I;
+            if (BlockNumStepCol[i] < GeneralWnd<PlayWnd>.g_Self.BlockNum)
+                PoolIndex = i;
             else
                 break;
         }
 
-		GroundCreator[] Group = GroupCol[i].Group;
+		GroundCreator[] Group = GroupCol[PoolIndex].Group;
 
-        GroundCreator temp = Instantiate(Group[Utility.GetRandomIndex(Group.Length, false, 1)[0]], 
-            GeneralWnd<PlayWnd>.g_Self.GroundTransform) as GroundCreator;
-        return temp;
+        return Instantiate(Group[Utility.GetRandomIndex(Group.Length, false, 1)[0]], 
+            GeneralWnd<PlayWnd>.g_Self.GroundTransform);
     }
 }

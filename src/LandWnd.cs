@@ -21,8 +21,8 @@ public class Land : GeneralObj
     public float DownLimit;
     public Transform LandTarget;
     Vector3 Pos;
-    Vector3 TempPos1;
-    Vector3 TempPos2;
+    Vector3 LastTouchPos1;
+    Vector3 LastTouchPos2;
     float Size = 1;
     [Header("滑動速度參數")]
     public float MoveSpeed = 1;
@@ -96,53 +96,51 @@ public class Land : GeneralObj
         }
         if (Input.GetKey(KeyCode.LeftArrow) | Input.GetKey(KeyCode.RightArrow) | Input.GetKey(KeyCode.UpArrow) | Input.GetKey(KeyCode.DownArrow))
         {
-            Vector3 Temp = Vector3.zero;
+            Vector3 delta = Vector3.zero;
             if (Input.GetKey(KeyCode.LeftArrow))
             {
-                Temp -= new Vector3(MoveSpeed, 0.0f);
+                delta -= new Vector3(MoveSpeed, 0.0f);
             }
             if (Input.GetKey(KeyCode.RightArrow))
             {
-                Temp += new Vector3(MoveSpeed, 0.0f);
+                delta += new Vector3(MoveSpeed, 0.0f);
             }
             if (Input.GetKey(KeyCode.UpArrow))
             {
-                Temp += new Vector3(0.0f, MoveSpeed);
+                delta += new Vector3(0.0f, MoveSpeed);
             }
             if (Input.GetKey(KeyCode.DownArrow))
             {
-                Temp -= new Vector3(0.0f, MoveSpeed);
+                delta -= new Vector3(0.0f, MoveSpeed);
             }
-            Move(Temp);
+            Move(delta);
         }
-        Vector3 pos;
         #endregion
 
         #region touch setting  
-        int i = Input.touchCount;
-        if (i == 1)
+        int touchCount = Input.touchCount;
+        if (touchCount == 1)
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
                 float x = Input.GetAxis("Mouse X") * MoveSpeed;
                 float y = Input.GetAxis("Mouse Y") * MoveSpeed;
-                pos = new Vector3(x, y);
-                Move(pos);
+                Move(new Vector3(x, y));
             }
         }
-        else if (i == 2)
+        else if (touchCount == 2)
         {
             Vector2 pos1 = Input.GetTouch(0).position;
             Vector2 pos2 = Input.GetTouch(1).position;
 
             if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
             {
-                float s1 = Vector3.Distance(TempPos1, TempPos2);
+                float s1 = Vector3.Distance(LastTouchPos1, LastTouchPos2);
                 float s2 = Vector3.Distance(pos1, pos2);
                 ChangeSize(s2 > s1);
             }
-            TempPos1 = pos1;
-            TempPos2 = pos2;
+            LastTouchPos1 = pos1;
+            LastTouchPos2 = pos2;
         }
         #endregion
 
@@ -318,7 +316,7 @@ public class LandWnd : GeneralWnd<LandWnd>
     [Header("拍照延遲")]
     public float CaptureDelayTime;
     public Texture2D Noise;
-    bool IsMoveing;
+    bool IsMoving;
     bool IsIn;
     protected override void CloseObj()
     {
@@ -406,19 +404,19 @@ public class LandWnd : GeneralWnd<LandWnd>
         for (int i = 0; i < LandBtnCol.Length; i++)
         {
             int TempI = i;
-            LandBtn temp = LandBtnCol[i];
+            LandBtn btn = LandBtnCol[i];
             uint CurrentLandID = LandID[i];
-            LandBtnPos[i] = temp.transform.localPosition;
-            temp.ObjShow(true);
-            temp.transform.localPosition = Vector3.zero;
-            UIEventListener.Get(temp.gameObject).onClick = delegate
+            LandBtnPos[i] = btn.transform.localPosition;
+            btn.ObjShow(true);
+            btn.transform.localPosition = Vector3.zero;
+            UIEventListener.Get(btn.gameObject).onClick = delegate
             {
                 GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
-                if (Current == temp)
+                if (Current == btn)
                 {
                     return;
                 }
-                else if (temp.IsUnLock)
+                else if (btn.IsUnLock)
                 {
                     OpenCloseSelectSceneBtn();
                     if (Land != null)
@@ -427,20 +425,20 @@ public class LandWnd : GeneralWnd<LandWnd>
                     }
                     AnimalController.ReLoad();
                     PlayerPrefs.SetInt("LastLand", TempI);
-                    Land = Instantiate(temp.LandResources, LandTransform);
+                    Land = Instantiate(btn.LandResources, LandTransform);
                     Land.LandID = CurrentLandID;
                     Land.ObjShow(true);
-                    Current = temp;
+                    Current = btn;
                 }
                 else
                 {
                     TipWnd.CreateTipWnd("ResGUI/Unit/TipNewScene", transform, Vector3.zero, delegate
                     {
-                    }, GameDataReader._STRINGDATA_.GetString(1020, GData.g_PlayerData.CharacterCol.Col.Count, temp.CharacterNum));
-                    GeneralWnd<TipWnd>.g_Self.PicCol[0].sprite = temp.TipSprite;
+                    }, GameDataReader._STRINGDATA_.GetString(1020, GData.g_PlayerData.CharacterCol.Col.Count, btn.CharacterNum));
+                    GeneralWnd<TipWnd>.g_Self.PicCol[0].sprite = btn.TipSprite;
                 }
             };
-            temp.ObjShow(false);
+            btn.ObjShow(false);
         }
         UIEventListener.Get(ReturnBtn).onClick = delegate
         {
@@ -477,11 +475,11 @@ public class LandWnd : GeneralWnd<LandWnd>
     void OpenCloseSelectSceneBtn()
     {
         GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
-        if (IsMoveing)
+        if (IsMoving)
         {
             return;
         }
-        IsMoveing = true;
+        IsMoving = true;
         IsIn = !IsIn;
         for (int i = 0; i < LandBtnCol.Length; i++)
         {
@@ -505,7 +503,7 @@ public class LandWnd : GeneralWnd<LandWnd>
 
             Countdown.Set(btn.gameObject, MoveTime, delegate
           {
-              IsMoveing = false;
+              IsMoving = false;
               if (!IsIn)
               {
                   btn.ObjShow(false);

@@ -699,31 +699,31 @@ public class PlayWnd : GeneralWnd<PlayWnd>
         {
             SnakeResources = obj as GameObject;
 
-            var mask = Instantiate(SnakeResources, Mask);
-            Destroy(mask.GetComponent<SnakeEventManager>());
+            var pMaskSnake = Instantiate(SnakeResources, Mask);
+            Destroy(pMaskSnake.GetComponent<SnakeEventManager>());
 
-            var lToPosTotal = new Vector3(15, -7, -5);
-            var lFromPosTotal = new Vector3(-15, -7, -5);
+            var lToPos = new Vector3(15, -7, -5);
+            var lFromPos = new Vector3(-15, -7, -5);
             // The upper bound is treated as inclusive here, since case 1 is expected to occur. The
             // defaults set before the switch only apply if neither case is hit.
             switch (Utility.GetRandomInt(0, 1))
             {
                 case 0:
                     {
-                        lToPosTotal = new Vector3(-3, -7, -5);
-                        lFromPosTotal = new Vector3(8, -7, -5);
+                        lToPos = new Vector3(-3, -7, -5);
+                        lFromPos = new Vector3(8, -7, -5);
                     }
                     break;
                 case 1:
                     {
-                        lToPosTotal = new Vector3(3, -7, -5);
-                        lFromPosTotal = new Vector3(-8, -7, -5);
+                        lToPos = new Vector3(3, -7, -5);
+                        lFromPos = new Vector3(-8, -7, -5);
                     }
                     break;
             }
 
-            Mask.transform.localPosition = lToPosTotal;
-            mask.transform.localPosition = Vector3.zero;
+            Mask.transform.localPosition = lToPos;
+            pMaskSnake.transform.localPosition = Vector3.zero;
             Countdown.Set(GameMainObj.g_Self.gameObject, 3f, () =>
             {
                 if (Mask != null)
@@ -734,7 +734,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                 // rate.
                 var lRateTime = (float)countdown.m_lRTime / 30000000;
                 if (Mask != null)
-                    Mask.localPosition = Vector3.Lerp(lFromPosTotal, lToPosTotal, lRateTime);
+                    Mask.localPosition = Vector3.Lerp(lFromPos, lToPos, lRateTime);
             });
 
             for (int i = 0; i < DefaultSnakeLength; i++)
@@ -817,7 +817,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                             ResourcesCol[TempI].Add(new List<GameObject>());
 
                             int TempJ = TypeKey;
-                            string Type = TypePathCol[TempJ];
+                            string PathFormat = TypePathCol[TempJ];
                             // Each count array must have an entry for every style, or this index
                             // goes out of range. Example: a count of 3 with a Floor type gives
                             // paths F001, F002 and F003 under the style prefix.
@@ -826,7 +826,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                             string[] PathArray = new string[Num];
                             for (int k = 1; k <= Num; k++)
                             {
-                                PathArray[k - 1] = string.Format(Type, Prefix, k.ToString().PadLeft(3, '0'));
+                                PathArray[k - 1] = string.Format(PathFormat, Prefix, k.ToString().PadLeft(3, '0'));
                             }
 
                             ResourcesLoadManager.LoadMultipleAsync(PathArray, (objs) =>
@@ -1022,7 +1022,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                         }
 
                         var pCoinNumPick = Utility.GetRandomInt(RandomCoinNumMin, RandomCoinNumMax);
-                        var pKeyPickTotal = -1;
+                        var pKeyPick = -1;
                         // The snake body replaces one coin, and it is never the first coin. That
                         // needs at least two coins and an expired row counter. When a body is
                         // placed, no key can appear in the same row.
@@ -1037,7 +1037,7 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                         {
                             if (ShowKey && pCoinNumPick > 1 && KeyFreeRowCount <= 0)
                             {
-                                pKeyPickTotal = Utility.GetRandomInt(1, pCoinNumPick - 1);
+                                pKeyPick = Utility.GetRandomInt(1, pCoinNumPick - 1);
                                 ShowKey = false;
                             }
                         }
@@ -1049,9 +1049,9 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                             var pCoin = Instantiate(
                                 (
                                 Key == pSnakeHeadPick ? SnakeResources
-                                : Key == pKeyPickTotal ? KeyResources
+                                : Key == pKeyPick ? KeyResources
                                 : CoinResources
-                                 ) as GameObject, pRowTransform);
+                                 ), pRowTransform);
 
                             if (Key == pSnakeHeadPick)
                             {
@@ -1066,8 +1066,8 @@ public class PlayWnd : GeneralWnd<PlayWnd>
                             }
 
                             List<int> pWeight = new List<int>();
-                            foreach (bool B in CoinSetArray)
-                                pWeight.Add(B ? 1 : 0);
+                            foreach (bool bCanSet in CoinSetArray)
+                                pWeight.Add(bCanSet ? 1 : 0);
 
                             var pPick = Utility.GetRandomIndex(pWeight, false, 1)[0];
                             // Pickups are pinned in place by freezing and making them kinematic,
@@ -1176,8 +1176,8 @@ public class PlayWnd : GeneralWnd<PlayWnd>
         var pGroundCol = Utility.GetRandomIndex(FloorResources.Count, true, 5);
         for (int i = -2; i <= 2; i++)
         {
-            var pFloorske = Instantiate(FloorResources[pGroundCol[i + 2/*轉換成陣列Index*/]], pRowTransform);
-            pFloorske.transform.localPosition = new Vector3(i, 0, 0);
+            var pFloor = Instantiate(FloorResources[pGroundCol[i + 2/*轉換成陣列Index*/]], pRowTransform);
+            pFloor.transform.localPosition = new Vector3(i, 0, 0);
         }
 
         var pLeftSide = Instantiate(RoadSideResources, pRowTransform);

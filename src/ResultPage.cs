@@ -374,8 +374,6 @@ public class ResultPage : GeneralWnd<ResultPage>
 
         // The bar fills against the current target only, so a value at the target is full width
         // (1310).
-        float TargetValue = (float)Target.Value / (float)range;
-
         Bar.sizeDelta = new Vector2(TalvoviaTool.Lerp(0, 1310, (float)OldRP / (float)range), Bar.sizeDelta.y);
 
         // Step is one hundredth of the gap between this target and the previous one; example:
@@ -449,7 +447,7 @@ public class ResultPage : GeneralWnd<ResultPage>
             // Set three seconds after the particle has loaded, so the wait below covers the async
             // load and the display time.
             bool IsFinish = false;
-            List<GameObject> Temp = new List<GameObject>();
+            List<GameObject> RewardObjs = new List<GameObject>();
             ResourcesLoadManager.LoadAsync("Particles/PA_CharacterOpen", (obj) =>
             {
                 Box.sizeDelta = new Vector3(300, 300);
@@ -467,7 +465,7 @@ public class ResultPage : GeneralWnd<ResultPage>
                             GameObject Character = Instantiate(characterObj, CharacterTransform) as GameObject;
                             Character.GetComponentInChildren<Animator>().SetInteger("animation", 4);
 
-                            Temp.Add(Character);
+                            RewardObjs.Add(Character);
                         });
                         break;
                     case RewardTypeEnum.Coin:
@@ -477,7 +475,7 @@ public class ResultPage : GeneralWnd<ResultPage>
                         GetCoinEffect GetCoinEffect = GetCoinEffect.Create("Coin/CoinEffect", Box.transform.parent);
                         GetCoinEffect.transform.localPosition = new Vector3(0, 0, -500);
                         GetCoinEffect.StartShow(CoinFlyTarget);
-                        Temp.Add(GetCoinEffect.gameObject);
+                        RewardObjs.Add(GetCoinEffect.gameObject);
                         break;
                 }
 
@@ -491,7 +489,7 @@ public class ResultPage : GeneralWnd<ResultPage>
 
             GetCoinObj.SetActive(false);
             // Spawned reward objects are cleared before the next milestone plays.
-            TalvoviaTool.ClearGameObj(Temp);
+            TalvoviaTool.ClearGameObj(RewardObjs);
         }
     }
 }

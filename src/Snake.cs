@@ -46,20 +46,20 @@ public class Snake : GeneralObj
         Head.name = "SnakeHead";
     }
 
-    public static void CreateSnake(Object Resources, Transform Parent)
+    public static void CreateSnake(Object Prefab, Transform Parent)
     {
-        Snake S = (Instantiate(Resources, Parent) as GameObject).AddComponent<Snake>();
+        Snake S = (Instantiate(Prefab, Parent) as GameObject).AddComponent<Snake>();
         SnakeCount += 1;
 
-        SnakeEventManager TemData = S.GetComponent<SnakeEventManager>();
+        SnakeEventManager EventManager = S.GetComponent<SnakeEventManager>();
 
         S.Controll = S.GetComponentInChildren<Animator>();
         S.Controll.SetInteger("animation", 6);
 
-        if (TemData != null)
+        if (EventManager != null)
         {
             // The event component is removed from each spawned link.
-            Destroy(TemData);
+            Destroy(EventManager);
         }
 
         // The first figure created becomes the head; later ones are linked after Last.

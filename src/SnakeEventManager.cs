@@ -180,7 +180,7 @@ public class SnakeEventManager : ColliderManager
                         WallEvent();
                         break;
                     case EventTypeEnum.Coin:
-                        CoinEvnet(other.transform);
+                        CoinEvent(other.transform);
                         break;
                 }
             }
@@ -207,11 +207,11 @@ public class SnakeEventManager : ColliderManager
         // Reparenting to the snake first makes localPosition relative to Target, so the particle
         // spawned under Target appears at the same local spot.
         transform.parent = Target;
-        Vector3 tempPod = transform.localPosition;
+        Vector3 localPos = transform.localPosition;
         ResourcesLoadManager.LoadAsync("Particles/PA_PickKey", (obj) =>
         {
             GameObject Root = GameObject.Instantiate(obj as GameObject, Target);
-            Root.transform.localPosition = tempPod;
+            Root.transform.localPosition = localPos;
             // The async load can finish after this object is gone. Unity's bool check on this
             // avoids destroying a dead object.
             if (this)
@@ -247,11 +247,11 @@ public class SnakeEventManager : ColliderManager
     {
         // The parent and position are captured before DestroySelf, because the particle callback
         // may run after this object is destroyed.
-        Transform tempTransform = transform.parent;
+        Transform parent = transform.parent;
         Vector3 pos = transform.position;
         ResourcesLoadManager.LoadAsync("Particles/PA_PickBody", (obj) =>
         {
-            GameObject Root = GameObject.Instantiate(obj as GameObject, tempTransform);
+            GameObject Root = GameObject.Instantiate(obj as GameObject, parent);
             Root.transform.position = pos;
         });
         GeneralWnd<AudioManager>.g_Self.PlaySound("PickBody");
@@ -262,26 +262,26 @@ public class SnakeEventManager : ColliderManager
     /// 金幣事件
     /// </summary>
     /// <param name="Target"></param>
-    private void CoinEvnet(Transform Target)
+    private void CoinEvent(Transform Target)
     {
-        // Parented to the snake so the coin travels with it during the pickup animation. tempPod
+        // Parented to the snake so the coin travels with it during the pickup animation. localPos
         // is then the coin's position relative to the snake.
         transform.parent = Target;
-        Vector3 tempPod = transform.localPosition;
+        Vector3 localPos = transform.localPosition;
         ResourcesLoadManager.LoadAsync("Particles/PA_PickCoins", (obj) =>
         {
             GameObject Root = GameObject.Instantiate(obj as GameObject, Target);
-            Root.transform.localPosition = tempPod;
+            Root.transform.localPosition = localPos;
         });
         GeneralWnd<AudioManager>.g_Self.PlaySound("PickCoin");
         Vector3 from = transform.localPosition;
         // The coin slides 3 units back along local z.
         Vector3 to = from + new Vector3(0f, 0f, -3f);
 
-        long Time = 3 * 1000 * 1000;
+        long PlayTime = 3 * 1000 * 1000;
         // The collider is disabled so the coin cannot trigger again while it animates.
         BoxCollider.enabled = false;
-        Countdown.Set(GeneralWnd<GameMainObj>.g_Self.gameObject, Time, () =>
+        Countdown.Set(GeneralWnd<GameMainObj>.g_Self.gameObject, PlayTime, () =>
         {
             // The coin is credited only when the animation finishes, not on contact.
             DestroySelf();
@@ -295,7 +295,7 @@ public class SnakeEventManager : ColliderManager
         {
             // t is remaining time over total. As it counts down, Lerp(to, from, t) moves the
             // object from 'from' toward 'to'.
-            float t = ((float)countdown.m_lRTime / (float)Time);
+            float t = ((float)countdown.m_lRTime / (float)PlayTime);
             transform.localPosition = Vector3.Lerp(to, from, t);
         });
     }
@@ -366,8 +366,7 @@ public class SnakeEventManager : ColliderManager
             },
             (countdown) =>
             {
-                Vector3 TempSc = Vector3.Lerp(toSc, fromSc, countdown.m_lRTime / (1000 * 1000 * 3f));
-                Shield.transform.localScale = TempSc;
+                Shield.transform.localScale = Vector3.Lerp(toSc, fromSc, countdown.m_lRTime / (1000 * 1000 * 3f));
             });
             GeneralWnd<AudioManager>.g_Self.PlaySound("ShieldBreak");
         }
@@ -400,7 +399,7 @@ public class SnakeEventManager : ColliderManager
         GeneralWnd<PlayWnd>.g_Self.SpeedLine.SetActive(false);
         ResourcesLoadManager.LoadAsync("Particles/PA_WallCrash", (obj) =>
         {
-            GameObject Root = GameObject.Instantiate(obj as GameObject, transform);
+            GameObject.Instantiate(obj as GameObject, transform);
         });
         GeneralWnd<AudioManager>.g_Self.PlaySound("WallCrash");
         GeneralWnd<PlayWnd>.g_Self.MoveRow = false;
