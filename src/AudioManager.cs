@@ -117,11 +117,11 @@ public class AudioManager : GeneralWnd<AudioManager>
     {
         GameObject go = new GameObject();
         go.transform.parent = transform;
-        AudioSource ad = go.AddComponent<AudioSource>();
-        ad.clip = ac;
-        ad.volume = g_fSoundValue;
-        ad.Play();
-        while (ad.isPlaying)
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = ac;
+        source.volume = g_fSoundValue;
+        source.Play();
+        while (source.isPlaying)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -133,17 +133,17 @@ public class AudioManager : GeneralWnd<AudioManager>
     /// </summary>
     /// <param name="pPrefabName">聲音名</param>
     /// <param name="callBack">成功後Call呼叫</param>
-    public void LoadAudio(string pPtah, string pPrefabName, Action<AudioClip> callBack, bool IsUseFolder = false)
+    public void LoadAudio(string pPath, string pPrefabName, Action<AudioClip> callBack, bool IsUseFolder = false)
     {
         // With IsUseFolder the clip sits in a folder of the same name, so "SoundEffect/" plus
         // "Hit" gives "SoundEffect/Hit/Hit".
-        string aLoadPath = pPtah + pPrefabName + (IsUseFolder ? "/" + pPrefabName : string.Empty);
+        string aLoadPath = pPath + pPrefabName + (IsUseFolder ? "/" + pPrefabName : string.Empty);
         AudioClip aAudioClip = Resources.Load(aLoadPath, typeof(AudioClip)) as AudioClip;
         if (aAudioClip == null)
         {
             // Falls back to an asset bundle when Resources has no such clip. The bundle is loaded
             // without the folder suffix, and the callback may run in a later frame.
-            ResourcesLoader.Load(pPtah + pPrefabName, new ResourcesLoader.delLoadCallBack(new LoadAudioData(aLoadPath, callBack).Action));
+            ResourcesLoader.Load(pPath + pPrefabName, new ResourcesLoader.delLoadCallBack(new LoadAudioData(aLoadPath, callBack).Action));
         }
         else
         {

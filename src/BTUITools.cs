@@ -84,12 +84,12 @@ public static class BTUITools {
 	/// <param name="text">呈現用的Text</param>
 	/// <param name="FromNum">From</param>
 	/// <param name="ToNum">To</param>
-	/// <param name="Path">格式</param>
+	/// <param name="Format">格式</param>
 	/// <param name="CallBack">Call back.</param>
 	/// <param name="Second">Second time.</param>
-	public static void UpdateTextEffect(Text text,int FromNum,int ToNum,string Path,Action CallBack,float Second = 0.4f){
-		if (string.IsNullOrEmpty (Path)) {
-			Path = "{0}";
+	public static void UpdateTextEffect(Text text,int FromNum,int ToNum,string Format,Action CallBack,float Second = 0.4f){
+		if (string.IsNullOrEmpty (Format)) {
+			Format = "{0}";
 		}
 		Countdown.Set(GameMainObj.g_Self.gameObject, Second,() => {
 			if(CallBack != null){ CallBack(); }
@@ -97,9 +97,9 @@ public static class BTUITools {
 			// The remaining time is converted to a fraction of Second, using 10,000,000 ticks per
 			// second. Because that fraction goes from 1 to 0, Lerp is given ToNum first, so the
 			// shown value runs from FromNum to ToNum.
-			float Percentage = countdown.m_lRTime / (Second * 10000000);
+			float Percentage = countdown.m_lRTime / (Second * TimeSpan.TicksPerSecond);
 			float nowVal = TalvoviaTool.Lerp(ToNum,FromNum ,Percentage);
-			text.text = string.Format(Path,((int)nowVal).ToString());
+			text.text = string.Format(Format,((int)nowVal).ToString());
 		},false);
 	}
 

@@ -42,11 +42,11 @@ public class ChangePageTool<T1,T2> where T2:GeneralObj{
 
 	protected virtual void CalculatePage(){
 		m_Datas = m_DataSource ();
-		int lo = 0;
+		int remainder = 0;
 		// The page count is rounded up: 25 items at 10 per page gives 3 pages, and 0 items gives 0
 		// pages.
-		int quotient = Math.DivRem(m_Datas.Count, m_NumPrePage, out lo);
-		m_nMaxPageNum = quotient + ((lo>0)?1:0);
+		int quotient = Math.DivRem(m_Datas.Count, m_NumPrePage, out remainder);
+		m_nMaxPageNum = quotient + ((remainder>0)?1:0);
 	}
 
 	protected virtual void ClampPage(ref int nPage){

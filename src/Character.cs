@@ -95,12 +95,12 @@ public class Character : GeneralObj {
         UIEventListener.Get(BtnImage.gameObject).onClick = () => {
             GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
             //關閉目前使用角色的Editbtn
-            BT.Network.Protocols.CharacterData author = GData.g_PlayerData.CharacterCol.GetData(this.CharacterXml.id);
-            author.IsUsing = true;
-            author.IsNew = false;
-            BT.Network.Protocols.CharacterData usingLock = GData.g_PlayerData.CharacterCol.GetData(UsingCharacter.CharacterXml.id);
-            usingLock.IsUsing = false;
-            GData.g_PlayerData.CharacterCol.UpdateData(author, usingLock);
+            BT.Network.Protocols.CharacterData selectedData = GData.g_PlayerData.CharacterCol.GetData(this.CharacterXml.id);
+            selectedData.IsUsing = true;
+            selectedData.IsNew = false;
+            BT.Network.Protocols.CharacterData usingData = GData.g_PlayerData.CharacterCol.GetData(UsingCharacter.CharacterXml.id);
+            usingData.IsUsing = false;
+            GData.g_PlayerData.CharacterCol.UpdateData(selectedData, usingData);
 
 
             // The row in use may be gone with a closed window; the new window's row reads the data.

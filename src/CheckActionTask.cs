@@ -75,8 +75,6 @@ public static class CheckActionTask
     /// </summary>
     public static bool IsTooLong(string word)
     {
-        int nLength = System.Text.Encoding.Default.GetBytes(word).Length;
-
-        return nLength > 8 ? true : false;
+        return System.Text.Encoding.Default.GetBytes(word).Length > 8;
     }
 }

@@ -123,8 +123,7 @@ public class GameMainObj : GeneralWnd<GameMainObj> {
         {
             TextAsset textAsset = (TextAsset)aObject;
             StringReader textReader = new StringReader(textAsset.text);
-            XmlTextReader xmlDoc = new XmlTextReader(textReader);
-            return xmlDoc;
+            return new XmlTextReader(textReader);
         };
         _VERSION_.Reader("version");
         Console.Write("版本讀取完成");
@@ -150,8 +149,7 @@ public class GameMainObj : GeneralWnd<GameMainObj> {
             // null TextAsset and the next line throws.
             TextAsset textAsset = (TextAsset)Resources.Load("setting/"+filename);
             StringReader textReader = new StringReader(textAsset.text);
-            XmlTextReader xmlDoc = new XmlTextReader(textReader);
-            return xmlDoc;
+            return new XmlTextReader(textReader);
         };
         XmlData.ReadXmlData();
         Console.Write("表格讀取完成");
@@ -168,8 +166,7 @@ public class GameMainObj : GeneralWnd<GameMainObj> {
 		{
 			TextAsset textAsset = (TextAsset)Resources.Load("connection/"+filename);
 			StringReader textReader = new StringReader(textAsset.text);
-			XmlTextReader xmlDoc = new XmlTextReader(textReader);
-			return xmlDoc;
+			return new XmlTextReader(textReader);
 		};
         _CONNECTION_.Reader("connection");
         Console.Write("連線檔讀取完成");
@@ -325,8 +322,7 @@ public class GameMainObj : GeneralWnd<GameMainObj> {
 		{
 			TextAsset textAsset = (TextAsset)Resources.Load("setting/"+filename);
 			StringReader textReader = new StringReader(textAsset.text);
-			XmlTextReader xmlDoc = new XmlTextReader(textReader);
-			return xmlDoc;
+			return new XmlTextReader(textReader);
 		};
 	}
 

@@ -85,12 +85,12 @@ public class MainWnd : GeneralWnd<MainWnd>
                 IsLeftIn = !IsLeftIn;
             }, (Countdown countdown) =>
             {
-                // m_lRTime is divided by the duration in 100 ns ticks, so Time runs from 1 down to
-                // 0. That is why Lerp takes (To, From) here and not (From, To). For example, 0.25
-                // s left of 0.5 s gives 2500000 / 5000000 = 0.5.
-                float Time = countdown.m_lRTime / (AreaPlayTime * 10000000);
-                float TempPos = TalvoviaTool.Lerp(ToPos, FromPos, Time);
-                LeftBtn.transform.localEulerAngles = new Vector3(0, 0, TalvoviaTool.Lerp(ToRot, FromRot, Time));
+                // m_lRTime is divided by the duration in 100 ns ticks, so RemainRatio runs from 1
+                // down to 0. That is why Lerp takes (To, From) here and not (From, To). For example,
+                // 0.25 s left of 0.5 s gives 2500000 / 5000000 = 0.5.
+                float RemainRatio = countdown.m_lRTime / (AreaPlayTime * TimeSpan.TicksPerSecond);
+                float TempPos = TalvoviaTool.Lerp(ToPos, FromPos, RemainRatio);
+                LeftBtn.transform.localEulerAngles = new Vector3(0, 0, TalvoviaTool.Lerp(ToRot, FromRot, RemainRatio));
                 // The left panel moves along the diagonal toward negative x and y; the right panel
                 // mirrors it on x.
                 LeftArea.transform.localPosition = new Vector3(-TempPos, -TempPos, 0);
@@ -115,28 +115,29 @@ public class MainWnd : GeneralWnd<MainWnd>
                 IsRightIn = !IsRightIn;
             }, (Countdown countdown) =>
             {
-                float Time = countdown.m_lRTime / (AreaPlayTime * 10000000);
-                float TempPos = TalvoviaTool.Lerp(ToPos, FromPos, Time);
-                RightBtn.transform.localEulerAngles = new Vector3(0, 0, TalvoviaTool.Lerp(ToRot, FromRot, Time));
+                float RemainRatio = countdown.m_lRTime / (AreaPlayTime * TimeSpan.TicksPerSecond);
+                float TempPos = TalvoviaTool.Lerp(ToPos, FromPos, RemainRatio);
+                RightBtn.transform.localEulerAngles = new Vector3(0, 0, TalvoviaTool.Lerp(ToRot, FromRot, RemainRatio));
                 RightArea.transform.localPosition = new Vector3(TempPos, -TempPos, 0);
             });
         };
 
         // The daily spin resets at 08:00 UTC. If the current time is before today's reset, the
-        // last reset was yesterday's 08:00, so one day in ticks is subtracted. Max is positive
-        // only when the last gift came before the most recent reset.
+        // last reset was yesterday's 08:00, so one day in ticks is subtracted. GiftToResetTicks is
+        // positive only when the last gift came before the most recent reset.
         DB_ACCOUNT_DATA account = GData.g_PlayerData.GetAccount();
         DateTime date = GData.g_PlayerData.GetTime();
         DateTime hitTime = new DateTime(date.Year, date.Month, date.Day, 8, 0, 0, DateTimeKind.Utc);
-        float Max = 0;
+        float GiftToResetTicks = 0;
 
         if (date > hitTime)
-            Max = hitTime.Ticks - account.LastDailyGiftTime;
+            GiftToResetTicks = hitTime.Ticks - account.LastDailyGiftTime;
         else
-            Max = hitTime.Ticks - (24L * 60 * 60 * 10000000) - account.LastDailyGiftTime;
+            GiftToResetTicks = hitTime.Ticks - TimeSpan.TicksPerDay - account.LastDailyGiftTime;
 
-        // Max is a float holding a tick difference, so precision is coarse. Only its sign is used.
-        SpinBtn.SetActive(Max > 0);
+        // GiftToResetTicks is a float holding a tick difference, so precision is coarse. Only its
+        // sign is used.
+        SpinBtn.SetActive(GiftToResetTicks > 0);
         UIEventListener.Get(SpinBtn).onClick = () => {
             GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
             SpinWnd.ObjShow(true);
@@ -181,8 +182,7 @@ public class MainWnd : GeneralWnd<MainWnd>
         {
             // Index is copied per iteration so that each lambda keeps its own language index.
             int Index = I;
-            GameObject tempObj = LangBtnCol[I];
-            UIEventListener.Get(tempObj).onClick = () =>
+            UIEventListener.Get(LangBtnCol[I]).onClick = () =>
             {
                 GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
                 if (BTUITools.LangIndex == Index)

@@ -50,11 +50,11 @@ public class RankWnd : GeneralWnd<RankWnd>
     {
         if (GData.g_PlayerData.GetTime().Ticks > NextGetRankColTime && IsSend == false)
         {
-            GetRankData R = new GetRankData();
-            R.Aid = GData.g_PlayerData.AccountData.lAID;
-            TalvoviaTool.Send(R);
+            GetRankData Request = new GetRankData();
+            Request.Aid = GData.g_PlayerData.AccountData.lAID;
+            TalvoviaTool.Send(Request);
 
-            NextGetRankColTime = GData.g_PlayerData.GetTime().Ticks + 10000000 * 60;
+            NextGetRankColTime = GData.g_PlayerData.GetTime().Ticks + System.TimeSpan.TicksPerMinute;
 
             IsSend = true;
         }
@@ -78,7 +78,7 @@ public class RankWnd : GeneralWnd<RankWnd>
     {
         for (int i = 0; i < RankCol.Length; i++)
         {
-            RankRow R = Instantiate(RankRowResources, RowParents);
+            RankRow Row = Instantiate(RankRowResources, RowParents);
 
             // The player's own row replaces the default text set before the coroutine.
             if (RankCol[i].Aid == GData.g_PlayerData.AccountData.lAID)
@@ -86,19 +86,19 @@ public class RankWnd : GeneralWnd<RankWnd>
                 Number.text = "No." + (i + 1);
             }
 
-            R.SetData((i + 1), RankCol[i]);
+            Row.SetData((i + 1), RankCol[i]);
 
-            R.name = i.ToString();
+            Row.name = i.ToString();
 
             // Each row adds its own handler, so visibility is updated per row on every scroll; the
             // null check covers rows already destroyed.
             OnScrollValueChange += () =>
             {
-                if (R != null)
+                if (Row != null)
                 {
-                    float Offset = R.transform.position.y;
+                    float Offset = Row.transform.position.y;
                     // Hide is active only while the row's world y lies between -1040 and 208.
-                    R.Hide.SetActive(Offset < 208 && Offset > -1040 ? true : false);
+                    Row.Hide.SetActive(Offset < 208 && Offset > -1040);
                 }
             };
 

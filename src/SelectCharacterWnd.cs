@@ -36,9 +36,9 @@ public class SelectCharacterWnd : GeneralWnd<SelectCharacterWnd> {
             ADCoin,
             () => {
                 BT.Network.Protocols.DB_ACCOUNT_DATA account = GData.g_PlayerData.GetAccount();
-                int OldNum = (int)account.Money;
+                int OldNum = account.Money;
                 account.Money += GeneralWnd<ParameterManager>.g_Self.ADCoin;
-                int NewNum = (int)account.Money;
+                int NewNum = account.Money;
                 GData.g_PlayerData.UpdateData(account);
 
                 GetCoinEffect effect = GetCoinEffect.Create("Coin/CoinEffect", transform);

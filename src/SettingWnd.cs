@@ -50,10 +50,10 @@ public class SettingWnd : GeneralWnd<SettingWnd>
 
     public static bool UpdateSound()
     {
-        bool b1 = PlayerPrefs.GetInt("IsOpen", 0) == 0;
-        GeneralWnd<AudioManager>.g_Self.audio.volume = b1 ? 0.75f : 0f;
-        AudioListener.volume = b1 ? 0.75f : 0f;
-        return b1;
+        bool IsOpen = PlayerPrefs.GetInt("IsOpen", 0) == 0;
+        GeneralWnd<AudioManager>.g_Self.audio.volume = IsOpen ? 0.75f : 0f;
+        AudioListener.volume = IsOpen ? 0.75f : 0f;
+        return IsOpen;
     }
 
 

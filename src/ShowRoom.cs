@@ -67,7 +67,7 @@ public class ShowRoom : GeneralWnd<ShowRoom>
     {
         GeneralWnd<PlayWnd>.g_Self.gameObject.SetActive(true);
     }
-    private int i = 1;
+    private int AnimationIndex = 1;
     protected override void Ini()
     {
         base.Ini();
@@ -90,8 +90,8 @@ public class ShowRoom : GeneralWnd<ShowRoom>
         {
             CharacterName.text = msg;
             float halfWidth = CharacterName.preferredWidth / 2;
-            Vector3 v1 = Pen.transform.localPosition;
-            Pen.transform.localPosition = new Vector3(-halfWidth - 80, v1.y, v1.z);
+            Vector3 penPos = Pen.transform.localPosition;
+            Pen.transform.localPosition = new Vector3(-halfWidth - 80, penPos.y, penPos.z);
         });
         UIEventListener.Get(CharacterName.gameObject).onClick = () => {
             InputField.ActivateInputField();
@@ -101,7 +101,7 @@ public class ShowRoom : GeneralWnd<ShowRoom>
         };
         UIEventListener.Get(ActionShow).onClick = () => {
             GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
-            CharacterAnimator.SetInteger("animation", i++ % 6 + 1);
+            CharacterAnimator.SetInteger("animation", AnimationIndex++ % 6 + 1);
         };
 
         bool IsDragCharacter = false;
@@ -130,9 +130,9 @@ public class ShowRoom : GeneralWnd<ShowRoom>
             {
                 if (IsDragCharacter && TouchID == e.pointerId)
                 {
-                    Vector3 temp = Cam.WorldToScreenPoint(CharacterTransform.position);
-                    temp = new Vector3(e.position.x + offset.x, e.position.y + offset.y, temp.z);
-                    CharacterTransform.position = Cam.ScreenToWorldPoint(temp);
+                    Vector3 screenPos = Cam.WorldToScreenPoint(CharacterTransform.position);
+                    screenPos = new Vector3(e.position.x + offset.x, e.position.y + offset.y, screenPos.z);
+                    CharacterTransform.position = Cam.ScreenToWorldPoint(screenPos);
                 }
                 else
                 {
@@ -177,10 +177,10 @@ public class ShowRoom : GeneralWnd<ShowRoom>
                 {
                     GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
                     string imgPath = TalvoviaTool.SaveImage(texture2D);
-                    string song = string.Empty;
-                    string albumName = string.Empty;
+                    string title = string.Empty;
                     string subject = string.Empty;
-                    TalvoviaTool.ShareImage(imgPath, albumName, song, subject);
+                    string message = string.Empty;
+                    TalvoviaTool.ShareImage(imgPath, subject, title, message);
                     Photo.SetActive(false);
                     UIEventListener.Get(CaptureBtn).onClick = CaptureEvent;
                 };
@@ -195,20 +195,20 @@ public class ShowRoom : GeneralWnd<ShowRoom>
             }));
         }));
     }
-    public static IEnumerator CaptureEffect(Image Texture, Texture Noise, Texture2D texture2D, System.Action CallBack)
+    public static IEnumerator CaptureEffect(Image TargetImage, Texture Noise, Texture2D texture2D, System.Action CallBack)
     {
-        Material m = Texture.material;
+        Material m = TargetImage.material;
         m.mainTexture = texture2D;
         m.SetTexture("_NoiseTex", Noise);
         m.SetFloat("_Edges", 0f);
-        Texture.material = m;
+        TargetImage.material = m;
         float t = 0;
         while (true)
         {
-            float v = TalvoviaTool.Lerp(1, 0, t);
-            m.SetFloat("_Level", v);
+            float level = TalvoviaTool.Lerp(1, 0, t);
+            m.SetFloat("_Level", level);
             t += Time.deltaTime;
-            if (v <= 0)
+            if (level <= 0)
                 break;
             yield return new WaitForEndOfFrame();
         }
@@ -224,9 +224,9 @@ public class ShowRoom : GeneralWnd<ShowRoom>
         CharacterName.text = string.IsNullOrEmpty(CharacterData.CharacterName) ?
             CharacterXml.CharacterName : CharacterData.CharacterName;
 
-        float offset = CharacterName.preferredWidth / 2;
-        Vector3 v1 = Pen.transform.localPosition;
-        Pen.transform.localPosition = new Vector3(-offset - 80, v1.y, v1.z);
+        float halfWidth = CharacterName.preferredWidth / 2;
+        Vector3 penPos = Pen.transform.localPosition;
+        Pen.transform.localPosition = new Vector3(-halfWidth - 80, penPos.y, penPos.z);
 
     }
 
@@ -253,15 +253,15 @@ public class ShowRoom : GeneralWnd<ShowRoom>
         if (!IsAR)
         {
             Gyroscope gyroscope = Input.gyro;
-            Vector3 v = gyroscope.gravity;
+            Vector3 gravity = gyroscope.gravity;
             float x = 0, y = 0, z = 0;
-            if (v.z <= 0)
+            if (gravity.z <= 0)
             {
-                x = TalvoviaTool.Lerp(0, 180, (v.y + 1) / 2);
+                x = TalvoviaTool.Lerp(0, 180, (gravity.y + 1) / 2);
             }
-            else if (v.z >= 0)
+            else if (gravity.z >= 0)
             {
-                x = TalvoviaTool.Lerp(360, 180.1f, (v.y + 1) / 2);
+                x = TalvoviaTool.Lerp(360, 180.1f, (gravity.y + 1) / 2);
             }
             if (CharacterTransform)
             {

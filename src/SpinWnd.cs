@@ -47,16 +47,16 @@ public class SpinWnd : GeneralObj
         float t = time;
         // Picks the reward sector first, weighted by CoinProb, and then animates the wheel to land
         // on it.
-        int i = Utility.GetRandomIndex(CoinProb.ToList(), false, 1)[0];
-        float v = EulerSet[i].z;
+        int RewardIndex = Utility.GetRandomIndex(CoinProb.ToList(), false, 1)[0];
+        float TargetZ = EulerSet[RewardIndex].z;
 
         // A jitter of plus or minus 24 degrees stays inside the sector's half-width of 30.
         // Negative results are wrapped into the 0 to 360 range that localEulerAngles reports.
-        float tz = Utility.GetRandomFloat(-24f, 24f);
+        float Jitter = Utility.GetRandomFloat(-24f, 24f);
 
-        v += tz;
-        if (v < 0)
-            v += 360;
+        TargetZ += Jitter;
+        if (TargetZ < 0)
+            TargetZ += 360;
 
         while (t > 0)
         {
@@ -76,7 +76,7 @@ public class SpinWnd : GeneralObj
         {
             RotateObj.transform.localEulerAngles -= new Vector3(0, 0, 2f);
 
-            if (Math.Abs(v - RotateObj.transform.localEulerAngles.z) <= 3f)
+            if (Math.Abs(TargetZ - RotateObj.transform.localEulerAngles.z) <= 3f)
             {
                 break;
             }
@@ -84,12 +84,12 @@ public class SpinWnd : GeneralObj
             yield return new WaitForEndOfFrame();
         }
 
-        RewardCoin.text = " + " + CoinNum[i].ToString();
+        RewardCoin.text = " + " + CoinNum[RewardIndex].ToString();
         RewardObj.SetActive(true);
 
         BT.Network.Protocols.DB_ACCOUNT_DATA Account = GData.g_PlayerData.GetAccount();
         int OldNum = Account.Money;
-        Account.Money += CoinNum[i];
+        Account.Money += CoinNum[RewardIndex];
         // Storing the current time in ticks hides the spin button until the next 08:00 UTC reset,
         // as computed in MainWnd.
         Account.LastDailyGiftTime = GData.g_PlayerData.GetTime().Ticks;

@@ -312,11 +312,11 @@ static public class TalvoviaTool
     }
 
 
-    public static void CopyOutLine(this Outline Target, Outline Resources)
+    public static void CopyOutLine(this Outline Target, Outline Source)
     {
-        Target.effectColor = Resources.effectColor;
-        Target.effectDistance = Resources.effectDistance;
-        Target.useGraphicAlpha = Resources.useGraphicAlpha;
+        Target.effectColor = Source.effectColor;
+        Target.effectDistance = Source.effectDistance;
+        Target.useGraphicAlpha = Source.useGraphicAlpha;
     }
 
     /// <summary>
@@ -325,13 +325,13 @@ static public class TalvoviaTool
     /// </summary>
     public static void ShareImage(string imageFileName, string subject, string title, string message)
     {
-        AndroidJavaClass ajc = new AndroidJavaClass("android.content.Intent");
+        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
-        intentObject.Call<AndroidJavaObject>("setAction", ajc.GetStatic<string>("ACTION_SEND"));
+        intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         intentObject.Call<AndroidJavaObject>("setType", "image/*");
-        intentObject.Call<AndroidJavaObject>("putExtra", ajc.GetStatic<string>("EXTRA_SUBJECT"), subject);
-        intentObject.Call<AndroidJavaObject>("putExtra", ajc.GetStatic<string>("EXTRA_TITLE"), title);
-        intentObject.Call<AndroidJavaObject>("putExtra", ajc.GetStatic<string>("EXTRA_TEXT"), message);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), title);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), message);
         
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
         AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", imageFileName);
@@ -341,11 +341,11 @@ static public class TalvoviaTool
         // text are shared.
         if (fileCheck)
         {
-            intentObject.Call<AndroidJavaObject>("putExtra", ajc.GetStatic<string>("EXTRA_STREAM"), uriObject);
+            intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
         }
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject chooser = ajc.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share Via");
+        AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share Via");
         currentActivity.Call("startActivity", chooser);
     }
 }

@@ -21,7 +21,7 @@ public class UnityAD : IAdvertisement
     {
         if (Advertisement.IsReady("Video"))
         {
-            ShowOptions mShowOptions = new ShowOptions
+            ShowOptions options = new ShowOptions
             {
                 resultCallback = result =>
                 {
@@ -31,7 +31,7 @@ public class UnityAD : IAdvertisement
                     }
                 }
             };
-            Advertisement.Show("Video", mShowOptions);
+            Advertisement.Show("Video", options);
         }
         else
         {
