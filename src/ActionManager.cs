@@ -72,13 +72,12 @@ public class ActionManager : MonoBehaviour {
         switch (ActionType) {
             case ActionTypeEnum.Position: {
                     Vector3 From = Target.transform.localPosition;
-                    float DurationTime = 0;
+                    float ElapsedTime = 0;
 
                     while (true) {
-                        DurationTime += Time.deltaTime;
-                        float Factor = DurationTime / Duration;
-                        Vector3 V3 = Vector3.Lerp(From, To, Factor);
-                        Target.transform.localPosition = V3;
+                        ElapsedTime += Time.deltaTime;
+                        float Factor = ElapsedTime / Duration;
+                        Target.transform.localPosition = Vector3.Lerp(From, To, Factor);
                         if (Factor >= 1)
                             break;
                         yield return new WaitForEndOfFrame();
@@ -87,13 +86,12 @@ public class ActionManager : MonoBehaviour {
                 break;
             case ActionTypeEnum.Rotation: {
                     Vector3 From = Target.transform.localEulerAngles;
-                    float DurationTime = 0;
+                    float ElapsedTime = 0;
 
                     while (true) {
-                        DurationTime += Time.deltaTime;
-                        float Factor = DurationTime / Duration;
-                        Vector3 V3 = Vector3.Lerp(From, To, Factor);
-                        Target.transform.localEulerAngles = V3;
+                        ElapsedTime += Time.deltaTime;
+                        float Factor = ElapsedTime / Duration;
+                        Target.transform.localEulerAngles = Vector3.Lerp(From, To, Factor);
                         if (Factor >= 1)
                             break;
                         yield return new WaitForEndOfFrame();
@@ -102,13 +100,12 @@ public class ActionManager : MonoBehaviour {
                 break;
             case ActionTypeEnum.Scale: {
                     Vector3 From = Target.transform.localScale;
-                    float DurationTime = 0;
+                    float ElapsedTime = 0;
 
                     while (true) {
-                        DurationTime += Time.deltaTime;
-                        float Factor = DurationTime / Duration;
-                        Vector3 V3 = Vector3.Lerp(From, To, Factor);
-                        Target.transform.localScale = V3;
+                        ElapsedTime += Time.deltaTime;
+                        float Factor = ElapsedTime / Duration;
+                        Target.transform.localScale = Vector3.Lerp(From, To, Factor);
                         if (Factor >= 1)
                             break;
                         yield return new WaitForEndOfFrame();

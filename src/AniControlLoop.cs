@@ -8,7 +8,7 @@ public class AniControlLoop : MonoBehaviour
 
     public bool IsStart;
 
-    private float NextShockTime;
+    private float NextPlayTime;
 
     // Use this for initialization
     void Start()
@@ -21,11 +21,11 @@ public class AniControlLoop : MonoBehaviour
     // Update is called once per frame
     void Update()
     { 
-        // NextShockTime starts at 0 and grows by one per play. Starting at t=5 plays on five
+        // NextPlayTime starts at 0 and grows by one per play. Starting at t=5 plays on five
         // frames in a row until it catches up.
-        if (IsStart && Time.time > NextShockTime)
+        if (IsStart && Time.time > NextPlayTime)
         {
-            NextShockTime++;
+            NextPlayTime++;
 
             Animator.Play(aniString);
         }

@@ -255,8 +255,7 @@ public class AnimalController : GeneralObj {
 			
 			// A Duration of 0 gives an infinite factor, so the loop ends on the first frame.
 			float factor = DurationTime / Duration;
-			Vector3 V3 = Vector3.Lerp (From, To, factor);
-			transform.localEulerAngles = V3;
+			transform.localEulerAngles = Vector3.Lerp (From, To, factor);
 			if (factor >= 1) {
 				break;
 			}
@@ -275,8 +274,7 @@ public class AnimalController : GeneralObj {
 			DurationTime += Time.deltaTime;
 			
 			float factor = DurationTime / Duration;
-			Vector3 V3 = Vector3.Lerp (From, To, factor);
-			transform.localScale = V3;
+			transform.localScale = Vector3.Lerp (From, To, factor);
 			if (factor >= 1) {
 				break;
 			}
@@ -294,17 +292,15 @@ public class AnimalController : GeneralObj {
 		Vector3 From = transform.localPosition;
 		Vector3 To = V3Col [ActionIndex];
 
-		Vector3 d = To - From;
 		// The speed is picked at random between Value.x and Value.y; duration equals distance
 		// divided by speed. For example, 10 units at speed 5 takes 2 seconds.
-		float Duration = d.magnitude / BT.Utility.GetRandomFloat(Value [ActionIndex].x,Value [ActionIndex].y);
+		float Duration = (To - From).magnitude / BT.Utility.GetRandomFloat(Value [ActionIndex].x,Value [ActionIndex].y);
 		float DurationTime = 0;
 		while (true) {
 			DurationTime += Time.deltaTime;
 			
 			float factor = DurationTime / Duration;
-			Vector3 V3 = Vector3.Lerp (From, To, factor);
-			transform.localPosition = V3;
+			transform.localPosition = Vector3.Lerp (From, To, factor);
 			if (factor >= 1) {
 				break;
 			}
@@ -317,15 +313,13 @@ public class AnimalController : GeneralObj {
 		Vector3 From = transform.localPosition;
 		Vector3 To = V3Col [ActionIndex];
 		
-		Vector3 d = To - From;
-		float Duration = d.magnitude / Value [ActionIndex].x;
+		float Duration = (To - From).magnitude / Value [ActionIndex].x;
 		float DurationTime = 0;
 		while (true) {
 			DurationTime += Time.deltaTime;
 			
 			float factor = DurationTime / Duration;
-			Vector3 V3 = Vector3.Lerp (From, To, factor);
-			transform.localPosition = V3;
+			transform.localPosition = Vector3.Lerp (From, To, factor);
 			if (factor >= 1) {
 				break;
 			}

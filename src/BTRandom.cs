@@ -7,7 +7,7 @@ public class BTRandom : System.Random
     /// <summary>
     /// M (int.Max)
     /// </summary>
-    public const int M = 2147483647;
+    public const int M = int.MaxValue;
     private int m_nSeedA;
     private int m_nSeedB;
     private Int64 m_lr;

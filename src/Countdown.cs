@@ -19,9 +19,9 @@ public class Countdown : MonoBehaviour
     {
         get
         {
-            long dRTime = m_lFinishTime - Ticks;
+            long lRTime = m_lFinishTime - Ticks;
 
-            return dRTime > 0 ? dRTime : 0;
+            return lRTime > 0 ? lRTime : 0;
         }
     }
 
@@ -31,7 +31,7 @@ public class Countdown : MonoBehaviour
         {
             // Both branches use 100 ns ticks: Time.time 1.5 s becomes 15,000,000. UseRealTime must
             // stay fixed once m_lFinishTime is computed, or two clocks get compared.
-            return UseRealTime ? GData.g_PlayerData.GetTime().Ticks : (long)(Time.time * 10000000);
+            return UseRealTime ? GData.g_PlayerData.GetTime().Ticks : (long)(Time.time * TimeSpan.TicksPerSecond);
         }
     }
 
@@ -78,7 +78,7 @@ public class Countdown : MonoBehaviour
 
     public static Countdown Set(GameObject tarObj, float fSecond, Action callBack, Action<Countdown> updateEvent = null, bool UseRealTime = false)
     {
-        return Set(tarObj, (long)(fSecond * 10000000), callBack, updateEvent, UseRealTime);
+        return Set(tarObj, (long)(fSecond * TimeSpan.TicksPerSecond), callBack, updateEvent, UseRealTime);
     }
 
 

@@ -39,7 +39,6 @@ public class ImageResize : MonoBehaviour
 
     private void Resize()
     {
-        Resolution resolution = Screen.currentResolution;
         ImageRT.sizeDelta = new Vector2(ImageSize.y * Proportion, ImageSize.y);
     }
 }

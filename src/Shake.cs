@@ -6,8 +6,8 @@ public class Shake : GeneralObj
     private Action m_CallBack;
     private bool m_bShake;
     private float m_fTime;
-    private int m_fMin;
-    private int m_fMax;
+    private int m_nMin;
+    private int m_nMax;
     private Vector3 m_vPos;
 
     /// <summary>
@@ -19,7 +19,7 @@ public class Shake : GeneralObj
         {
             Transform transform = this.transform;
 
-            transform.localPosition = new Vector3(m_vPos.x + BT.Utility.GetRandomFloat(m_fMin, m_fMax), m_vPos.y + BT.Utility.GetRandomFloat(m_fMin, m_fMax), 0);
+            transform.localPosition = new Vector3(m_vPos.x + BT.Utility.GetRandomFloat(m_nMin, m_nMax), m_vPos.y + BT.Utility.GetRandomFloat(m_nMin, m_nMax), 0);
 
             if (Time.time > m_fTime)
             {
@@ -49,8 +49,8 @@ public class Shake : GeneralObj
         // position.
         tar.m_vPos = tarObj.transform.localPosition;
         tar.m_fTime = Time.time + fTime;
-        tar.m_fMin = nMinRange;
-        tar.m_fMax = nMaxRange;
+        tar.m_nMin = nMinRange;
+        tar.m_nMax = nMaxRange;
         tar.m_CallBack = callBack;
         tar.m_bShake = true;
 

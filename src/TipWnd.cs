@@ -19,16 +19,16 @@ public class TipWnd : GeneralWnd<TipWnd>
 
     public static void CreateTipWnd(string Path, Transform parent, Vector3 Pos, System.Action CallBack, params string[] Msg)
     {
-        TipWnd St = GeneralWnd<TipWnd>.Create(parent, Path, Pos);
+        TipWnd aWnd = GeneralWnd<TipWnd>.Create(parent, Path, Pos);
 
-        for (int i = 0; i < St.MsgCol.Length && i < Msg.Length; i++)
+        for (int i = 0; i < aWnd.MsgCol.Length && i < Msg.Length; i++)
         {
-            St.MsgCol[i].text = Msg[i];
+            aWnd.MsgCol[i].text = Msg[i];
         }
 
-        St.ObjShow(true);
+        aWnd.ObjShow(true);
 
-        UIEventListener.Get(St.m_OKEvent).onClick = delegate ()
+        UIEventListener.Get(aWnd.m_OKEvent).onClick = delegate ()
         {
             GeneralWnd<AudioManager>.g_Self.PlaySound("ButtonClick");
             if (CallBack != null)
