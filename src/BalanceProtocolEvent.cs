@@ -50,7 +50,7 @@ public class BalanceProtocolEvent : ProtocolReceived
         // disconnect, and a new login window is made and shown last.
         OnB2C_DisconnectClientReceived += (e, protocolData) =>
                                             {
-                                                ((DEFINE.RESULT)(int)protocolData.uResult).SendNote();
+                                                ((DEFINE.RESULT)protocolData.uResult).SendNote();
 
                                                 // 重設玩家資料快取，如啟動時從存檔讀回
                                                 GData.Ini();

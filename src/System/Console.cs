@@ -5,8 +5,8 @@ using UnityEngine;
 namespace System
 {
     /// <summary>
-    /// Lives in namespace System so plain Console calls go to Unity's log. Every method prints only
-    /// in debug builds.
+    /// Lives in namespace System so plain Console calls go to Unity's log. Write prints nothing; the
+    /// others print only in debug builds.
     /// </summary>
     public static class Console
     {
